@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class CarRanker : MonoBehaviour
+{
+	public UISprite[] carRank;
+
+	public Camera uiCamera3D;
+
+	private Vector3 tempVector3;
+
+	private float tempFloat;
+
+	public void SetCarListCount(int count)
+	{
+		for (int i = 0; i < carRank.Length; i++)
+		{
+			GameHelper.SetActive(carRank[i], i < count);
+		}
+	}
+
+	public void HideAll()
+	{
+		for (int i = 0; i < carRank.Length; i++)
+		{
+			GameHelper.SetActive(carRank[i], false);
+		}
+	}
+
+	public void UpdateRank(XCarController[] cars, PlayerRankInfo[] carRankInfo)
+	{
+		if (Camera.main == null)
+		{
+			return;
+		}
+		Vector3 position = Camera.main.transform.position;
+		for (int i = 0; i < cars.Length; i++)
+		{
+			XCarController xCarController = cars[carRankInfo[i].playerId];
+			if (xCarController == null || !xCarController.isAICar)
+			{
+				GameHelper.SetActive(carRank[i], false);
+				continue;
+			}
+			tempVector3 = Camera.main.WorldToScreenPoint(xCarController.GetCarRankPos());
+			if (tempVector3.z < 0f)
+			{
+				GameHelper.SetActive(carRank[i], false);
+				continue;
+			}
+			GameHelper.SetActive(carRank[i], true);
+			carRank[i].transform.position = uiCamera3D.ScreenToWorldPoint(new Vector3(tempVector3.x, tempVector3.y, 0f));
+			tempFloat = Vector3.Distance(position, xCarController.transform.position);
+			tempFloat = Utils.ClampScale(tempFloat, 0f, 80f, 1f, 0.2f);
+			carRank[i].transform.localScale = new Vector3(tempFloat, tempFloat, tempFloat);
+		}
+	}
+}

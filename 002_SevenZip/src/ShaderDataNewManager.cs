@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public class ShaderParametersNew
+{
+	public int index;
+
+	public Color mainColor;
+
+	public Color specColor;
+
+	public Vector2 specOffset;
+
+	public float specRange;
+
+	public float shininess;
+
+	public float reflAmount;
+
+	public float rimPower;
+
+	public float shlightingScale;
+}
+public class ShaderDataNewManager
+{
+	public const int ITEM_COUNT = 9;
+
+	public static string fileName = "shaderDataNew";
+
+	public static string filePath = "Assets/Resources/" + fileName + ".txt";
+
+	private static ShaderDataNewManager _instance;
+
+	private StreamWriter writer;
+
+	private StreamReader reader;
+
+	private List<ShaderParametersNew> shaderDataDict = new List<ShaderParametersNew>();
+
+	private string setupFileText = string.Empty;
+
+	public static ShaderDataNewManager Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new ShaderDataNewManager();
+			}
+			return _instance;
+		}
+	}
+
+	private ShaderDataNewManager()
+	{
+		if (_instance != null)
+		{
+			Debug.LogWarning("Already has ShaderDataManager object.");
+			return;
+		}
+		_instance = this;
+		LoadData();
+	}
+
+	public ShaderParametersNew GetShaderParameter(int index)
+	{
+		for (int i = 0; i < shaderDataDict.Count; i++)
+		{
+			if (shaderDataDict[i].index == index)
+			{
+				return shaderDataDict[i];
+			}
+		}
+		return null;
+	}
+
+	public bool HaveShaderParameter(int index)
+	{
+		for (int i = 0; i < shaderDataDict.Count; i++)
+		{
+			if (shaderDataDict[i].index == index)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public int GetAvailableColorIndex()
+	{
+		int count = shaderDataDict.Count;
+		int candidate = count + 1;
+		while (true)
+		{
+			bool isFree = true;
+			for (int i = 0; i < count; i++)
+			{
+				if (shaderDataDict[i].index == candidate)
+				{
+					isFree = false;
+					break;
+				}
+			}
+			if (!isFree)
+			{
+				candidate++;
+				continue;
+			}
+			break;
+		}
+		return candidate;
+	}
+
+	public void SaveParameter(ShaderParametersNew item)
+	{
+		if (item == null)
+		{
+			return;
+		}
+		bool exists = false;
+		for (int i = 0; i < shaderDataDict.Count; i++)
+		{
+			if (shaderDataDict[i].index == item.index)
+			{
+				exists = true;
+				break;
+			}
+		}
+		if (!exists)
+		{
+			shaderDataDict.Add(item);
+			SaveData();
+			return;
+		}
+		Debug.Log("colorIndex=" + item.index + "is already exist!, replacing it now!");
+		for (int j = 0; j < shaderDataDict.Count; j++)
+		{
+			if (shaderDataDict[j].index == item.index)
+			{
+				shaderDataDict.RemoveAt(j);
+				break;
+			}
+		}
+		shaderDataDict.Add(item);
+		SaveData();
+	}
+
+	private void LoadData()
+	{
+		XLoadFromFile(true);
+		string[] lines = setupFileText.Split("\n"[0]);
+		shaderDataDict.Clear();
+		if (lines.Length <= 1)
+		{
+			return;
+		}
+		int itemCount = int.Parse(lines[0]);
+		for (int i = 0; i < itemCount; i++)
+		{
+			ShaderParametersNew shaderParametersNew = new ShaderParametersNew();
+			shaderParametersNew.index = Utils.parseInt(lines[i * 9 + 1]);
+			shaderParametersNew.mainColor = Utils.StringToColor(lines[i * 9 + 2]);
+			shaderParametersNew.specColor = Utils.StringToColor(lines[i * 9 + 3]);
+			shaderParametersNew.specOffset = Utils.StringToVector2(lines[i * 9 + 4]);
+			shaderParametersNew.specRange = Utils.parseFloat(lines[i * 9 + 5]);
+			shaderParametersNew.shininess = Utils.parseFloat(lines[i * 9 + 6]);
+			shaderParametersNew.reflAmount = Utils.parseFloat(lines[i * 9 + 7]);
+			shaderParametersNew.rimPower = Utils.parseFloat(lines[i * 9 + 8]);
+			shaderParametersNew.shlightingScale = Utils.parseFloat(lines[i * 9 + 9]);
+			shaderDataDict.Add(shaderParametersNew);
+		}
+	}
+
+	private void SaveData()
+	{
+		int count = shaderDataDict.Count;
+		string[] lines = new string[count * 9 + 1];
+		lines[0] = string.Empty + count;
+		for (int i = 0; i < shaderDataDict.Count; i++)
+		{
+			ShaderParametersNew shaderParametersNew = shaderDataDict[i];
+			lines[i * 9 + 1] = string.Empty + shaderParametersNew.index;
+			lines[i * 9 + 2] = Utils.ColorToString(shaderParametersNew.mainColor);
+			lines[i * 9 + 3] = Utils.ColorToString(shaderParametersNew.specColor);
+			lines[i * 9 + 4] = Utils.Vector2ToString(shaderParametersNew.specOffset);
+			lines[i * 9 + 5] = string.Empty + shaderParametersNew.specRange;
+			lines[i * 9 + 6] = string.Empty + shaderParametersNew.shininess;
+			lines[i * 9 + 7] = string.Empty + shaderParametersNew.reflAmount;
+			lines[i * 9 + 8] = string.Empty + shaderParametersNew.rimPower;
+			lines[i * 9 + 9] = string.Empty + shaderParametersNew.shlightingScale;
+		}
+		setupFileText = string.Empty;
+		for (int j = 0; j < lines.Length; j++)
+		{
+			lines[j] += "\n";
+			setupFileText += lines[j];
+		}
+		XSaveToFile(filePath);
+		Debug.Log("save success!");
+	}
+
+	private bool XLoadFromFile(bool checkIfNotExist)
+	{
+		try
+		{
+			TextAsset textAsset = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
+			setupFileText = textAsset.text;
+			return true;
+		}
+		catch (Exception ex)
+		{
+			Debug.Log(ex.StackTrace);
+		}
+		return false;
+	}
+
+	private bool XSaveToFile(string filePath)
+	{
+		return true;
+	}
+}
