@@ -182,6 +182,7 @@ public class AssetBase
 		{
 			errorCode = ErrorCode.Decompress;
 		}
+		IsDownloadSuccess = isOK;
 		IsCompressFinish = true;
 		isDecompressing = false;
 		fileDecompress = null;

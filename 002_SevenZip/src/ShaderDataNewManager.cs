@@ -218,6 +218,9 @@ public class ShaderDataNewManager
 
 	private bool XSaveToFile(string filePath)
 	{
+		writer = new StreamWriter(filePath);
+		writer.Write(setupFileText);
+		writer.Close();
 		return true;
 	}
 }

@@ -30,10 +30,6 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 	public UISprite carParameterProcessd1;
 	public UISprite carParameterProcessd2;
 	public Transform[] carParts;
-	/// <summary>
-	/// These arrays are never allocated here, so Awake only works if they have been sized to
-	/// carParts.Length beforehand.
-	/// </summary>
 	private UILabel[] carPartsLevel;
 	private UILabel[] carPartsUpgradeTime;
 	private Transform[] carPartsSpeedUp;
@@ -55,6 +51,11 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 	{
 		if (carParts == null)
 			return;
+		carPartsLevel = new UILabel[carParts.Length];
+		carPartsUpgradeTime = new UILabel[carParts.Length];
+		carPartsSpeedUp = new Transform[carParts.Length];
+		carPartsUpgradePrice = new UILabel[carParts.Length];
+		carPartsUpgradePriceType = new UISprite[carParts.Length];
 		for (int i = 0; i < carParts.Length; i++) {
 			carPartsSpeedUp [i] = carParts [i].Find ("buttonSpeedup");
 			carPartsLevel [i] = carParts [i].Find ("level").GetComponent<UILabel> ();

@@ -160,6 +160,18 @@ public class UIMainMenuState : UICoroutineState
 	#endregion
 	
 	
+	public override void Enter(UIState preState, bool isBack, params object[] objects) {
+		if (containerAnimation == null) {
+			containerAnimation = transform.Find("Container").GetComponent<Animation>();
+		}
+		NGUITools.SetActive(gameObject, true);
+		Singleton<UIEventManager>.Instance.RegisterListener(OnButtonClick);
+		GameHelper.PlayUICenterInOutAnimation(containerAnimation, true, isBack);
+		// The daily bonus opens once a run, while today's bonus is unclaimed.
+		if (!GameHelper.isShowingDailyBonus && Platform.GetBonusCount() != -1) {
+			Singleton<UIStateManager>.Instance.ShowDialog(DailyBonusManager.DialogName);
+		}
+	}
 	public override void HandleKeyUp(KeyCode keyCode) {
 		Singleton<UIStateManager>.Instance.ShowDialog(DialogExit.DialogName);
 	}

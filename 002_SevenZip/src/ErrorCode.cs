@@ -1,0 +1,6 @@
+public enum ErrorCode
+{
+	None,
+	Failed,
+	Decompress
+}

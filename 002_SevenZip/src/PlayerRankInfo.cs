@@ -1,0 +1,4 @@
+public class PlayerRankInfo
+{
+	public int playerId;
+}

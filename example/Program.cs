@@ -1,0 +1,69 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The Unity player's part: boots the game, runs frames and turns typed commands into touches,
+/// the back key and waiting.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		Host.Reset();
+		Scenes.Register();
+		Scenes.Boot();
+		Host.Run(1f);
+		Console.WriteLine(Host.Show());
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				continue;
+			}
+			string ui = null;
+			switch (words[0])
+			{
+			case "click":
+				if (words.Length < 2 || !Host.Click(words[1]))
+				{
+					Console.WriteLine("nothing enabled to click is named so");
+					continue;
+				}
+				Host.Run(0.5f);
+				break;
+			case "back":
+				Host.PressKey(KeyCode.Escape);
+				Host.Run(0.5f);
+				break;
+			case "wait":
+				Host.Run(words.Length < 2 ? 1f : float.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
+			case "show":
+				ui = Host.Show();
+				break;
+			case "quit":
+				return;
+			default:
+				Console.WriteLine("commands: click NAME, back, wait SECONDS, show, quit");
+				continue;
+			}
+			if (ui == null)
+			{
+				ui = Host.Show();
+				int lines = ui.Split('\n').Length;
+				if (lines > 80)
+				{
+					ui = "(" + lines + " lines; type show)";
+				}
+			}
+			Console.WriteLine(ui);
+			if (Host.HasQuit)
+			{
+				return;
+			}
+		}
+	}
+}
