@@ -39,7 +39,13 @@ public static class Program
 				Host.Run(0.5f);
 				break;
 			case "wait":
-				Host.Run(words.Length < 2 ? 1f : float.Parse(words[1], CultureInfo.InvariantCulture));
+				float seconds = 1f;
+				if (words.Length > 1 && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					Console.WriteLine("wait takes a number of seconds");
+					continue;
+				}
+				Host.Run(seconds);
 				break;
 			case "show":
 				ui = Host.Show();

@@ -197,6 +197,7 @@ public static class Scenes
 		arrows.arrowNormalArray = new GameObject[] { Add<Renderer>(arrows, "arrow0").gameObject, Add<Renderer>(arrows, "arrow1").gameObject };
 		arrows.arrowAnimationArray = new Animation[] { Add<Animation>(arrows, "arrowAnimated") };
 		arrows.arrowAnimationArray[0].gameObject.AddComponent<Renderer>();
+		arrows.arrowAnimationArray[0].AddClip(new AnimationClip { name = "zhishiUVReverse", wrapMode = WrapMode.Loop }, "zhishiUVReverse");
 		FXManager fx = Add<FXManager>(null, "FXManager");
 		fx.stikeObjectPooling = Pool(fx, "spark");
 		fx.carDestroyPooling = Pool(fx, "explosion");
@@ -269,6 +270,7 @@ public static class Scenes
 
 		CarRanker ranker = Add<CarRanker>(ui, "CarRanker");
 		ranker.uiCamera3D = Add<Camera>(ranker, "Camera");
+		ranker.uiCamera3D.orthographic = true;
 		ranker.carRank = new UISprite[scene.cars.Length];
 		for (int i = 0; i < ranker.carRank.Length; i++)
 		{

@@ -112,7 +112,8 @@ public class AssetBase
 			Utils.DeleteFile(namePath);
 			return false;
 		}
-		return content != null;
+		isLoaded = content != null;
+		return isLoaded;
 	}
 
 	public void UnLoad(bool isForce)

@@ -208,15 +208,6 @@ public class GamePreferences
 		}
 	}
 
-	public void SaveLevel(DataLevel level)
-	{
-		string key = "Level" + level.keyIndex;
-		SetBool(key + "Finished", level.finished);
-		PlayerPrefs.SetInt(key + "Rank", level.rank);
-		for (int i = 0; i < level.taskCount; i++)
-			SetBool(key + "Task" + i, level.taskList[i].isCompleted);
-	}
-
 	public int GetFreeVideoTimesToday(int feature)
 	{
 		if (PlayerPrefs.GetString("VideoDate" + feature, "") != Today())

@@ -56,7 +56,6 @@ public class UIGamePause : UICoroutineState {
 			break;
 		case "btSound":
 			GamePreferences.Instance.IsSoundOn = !GamePreferences.Instance.IsSoundOn;
-			MusicManager.SetMusicOn(GamePreferences.Instance.IsSoundOn);
 			ResetButtonStatus();
 			break;
 		case "btDirection":

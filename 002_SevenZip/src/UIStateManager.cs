@@ -154,6 +154,11 @@ public class UIStateManager : Singleton<UIStateManager>
 			depth = System.Math.Max(depth, open.GetComponent<UIPanel>().depth + DIALOG_DEPTH_STEP);
 		}
 		openDialogs.Add(dialog);
+		// Shown again while its close runs: hidden first, so OnEnable opens it afresh.
+		if (dialog.gameObject.active && dialog.IsDismissing())
+		{
+			dialog.gameObject.SetActiveRecursively(false);
+		}
 		// DialogDismissListener hides a dialog with SetActiveRecursively(false).
 		dialog.gameObject.SetActiveRecursively(true);
 		dialog.Init(depth);

@@ -27,10 +27,10 @@ public class Var
 	}
 
 	/// <summary>
-	/// The first season's scenes ship with the game; the others are downloaded.
+	/// The menu scenes and the first season's levels ship with the game; the other levels are downloaded.
 	/// </summary>
 	public static bool IsSceneLocal(string sceneName)
 	{
-		return sceneName.StartsWith("Scene1_");
+		return sceneName.IndexOf('_') < 0 || sceneName.StartsWith("Scene1_");
 	}
 }

@@ -153,7 +153,6 @@ namespace UnityEngine
 	/// </summary>
 	public class WWW : IDisposable
 	{
-		static HttpClient client = new HttpClient();
 		public string url;
 		volatile bool finished;
 		public float progress;
@@ -173,6 +172,8 @@ namespace UnityEngine
 					}
 					else
 					{
+						// A client per download, so it takes the proxy setting in force now.
+						using (HttpClient client = new HttpClient())
 						using (HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
 						{
 							response.EnsureSuccessStatusCode();
