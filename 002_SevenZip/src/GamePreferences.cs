@@ -174,7 +174,6 @@ public class GamePreferences
 	public int MaxLevelFinished
 	{
 		get { return PlayerPrefs.GetInt("MaxLevelFinished", -1); }
-		set { PlayerPrefs.SetInt("MaxLevelFinished", value); }
 	}
 
 	// The season last raced in.
