@@ -12,8 +12,7 @@ public class UIEventManager : Singleton<UIEventManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		UITopBar[] bars = GetComponentsInChildren<UITopBar>(true);
-		topBar = bars.Length > 0 ? bars[0] : null;
+		topBar = GetComponentInChildren<UITopBar>(true);
 	}
 
 	public void RegisterListener(Action<string, int> listener)

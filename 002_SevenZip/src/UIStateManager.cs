@@ -38,8 +38,7 @@ public class UIStateManager : Singleton<UIStateManager>
 		{
 			dialogs[dialog.Key()] = dialog;
 		}
-		UITopBar[] bars = GetComponentsInChildren<UITopBar>(true);
-		topBar = bars.Length > 0 ? bars[0] : null;
+		topBar = GetComponentInChildren<UITopBar>(true);
 	}
 
 	private void Update()
