@@ -121,7 +121,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { properties[name] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get<Vector2>("offset:" + name); }
 		public void SetTextureOffset(string name, Vector2 value) { properties["offset:" + name] = value; }
-		public bool HasProperty(string name) { return properties.ContainsKey(name); }
 	}
 
 	public class Renderer : Component
@@ -156,7 +155,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public ContactPoint[] contacts = new ContactPoint[0];
-		public Vector3 relativeVelocity;
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
 	}

@@ -91,7 +91,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name);
 			go.activeSelfFlag = src.activeSelfFlag;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;

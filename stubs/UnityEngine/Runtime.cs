@@ -7,9 +7,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, Android }
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, Menu, Home, A, B, C }
+	public enum KeyCode { None, Escape }
 
 	public static class Time
 	{
@@ -67,8 +67,6 @@ namespace UnityEngine
 			}
 			Host.HasQuit = true;
 		}
-
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
 
 	public static class PlayerPrefs
