@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -45,7 +46,12 @@ public static class Program
 					Console.WriteLine("wait takes a number of seconds");
 					continue;
 				}
-				Host.Run(seconds);
+				// Frames at the player's pace, so downloads and unpacking in threads keep up.
+				for (float t = 0f; t < seconds - 1e-4f; t += 1f / 30f)
+				{
+					Host.Step();
+					Thread.Sleep(33);
+				}
 				break;
 			case "show":
 				ui = Host.Show();

@@ -56,6 +56,8 @@ public static class Scenes
 		Button(c, "btUpgrade");
 		Button(c, "btPaint");
 		Button(c, "CarShop");
+		menu.textCarName = Label(c, "textCarName");
+		menu.textCarRank = Label(c, "textCarRank");
 		menu.moreGameNotice = Sprite(Button(c, "btMoreGame"), "notice").gameObject;
 		menu.buttonFreeVideo = Button(c, "btFreeGold");
 		menu.specialOffer = Button(c, "btSpecialOffer").gameObject;
@@ -95,21 +97,14 @@ public static class Scenes
 			Sprite(stars, "star" + i);
 		}
 		DownloadProgress progress = item.gameObject.AddComponent<DownloadProgress>();
-		Transform download = Label(item, "textDownload", "DOWNLOADING").transform;
+		Transform download = Node(item, "textDownload");
 		progress.progressSprite = Sprite(download, "progress");
 		progress.textPercentage = Label(download, "textPercentage");
+		progress.progressCircle = Sprite(download, "progressCircle").transform;
 		Host.Prefab(item.gameObject);
 		career.btMissionDetailPrefab = item.gameObject;
 
-		UIShopState shop = State<UIShopState>(ui, "UIShop");
-		c = Container(shop);
-		shop.buttonShop = new Transform[6];
-		for (int i = 0; i < 6; i++)
-		{
-			shop.buttonShop[i] = Button(c, "buttonShop" + i).transform;
-			Sprite(shop.buttonShop[i], "image");
-			Label(shop.buttonShop[i], "count");
-		}
+		Shop(ui);
 
 		UICarShopState carShop = State<UICarShopState>(ui, "UICarShop");
 		c = Container(carShop);
@@ -146,8 +141,13 @@ public static class Scenes
 			upgrade.carParts[i] = part;
 		}
 
-		State<UIViewCarState>(ui, "UIViewCar");
-		State<UIAchievementState>(ui, "UIAchievement");
+		UIViewCarState view = State<UIViewCarState>(ui, "UIViewCar");
+		Button(view, "showColorPalette");
+		view.colorPalette = Node(view.transform, "colorPalette").gameObject;
+		for (int i = 1; ShaderDataNewManager.Instance.HaveShaderParameter(i); i++)
+		{
+			Button(view.colorPalette.transform, "btColor" + i).GetComponent<ButtonClickListener>().buttonId = i;
+		}
 
 		Settings(ui);
 		Rate(ui);
@@ -264,6 +264,7 @@ public static class Scenes
 		over.buttonFreeVideo = Button(over, "btFreeGold");
 		Button(over, "btGameStore");
 
+		Shop(ui);
 		Settings(ui);
 		Rate(ui);
 		Promote(ui);
@@ -283,6 +284,23 @@ public static class Scenes
 		XTextureButton nitro = Add<XTextureButton>(ui, "btNitro");
 		nitro.gameObject.AddComponent<UITexture>();
 		nitro.children = new UIWidget[] { Sprite(nitro, "icon") };
+	}
+
+	/// <summary>
+	/// The screens the top bar's coin, gold and achievement buttons open.
+	/// </summary>
+	private static void Shop(Transform ui)
+	{
+		UIShopState shop = State<UIShopState>(ui, "UIShop");
+		Transform c = Container(shop);
+		shop.buttonShop = new Transform[6];
+		for (int i = 0; i < 6; i++)
+		{
+			shop.buttonShop[i] = Button(c, "buttonShop" + i).transform;
+			Sprite(shop.buttonShop[i], "image");
+			Label(shop.buttonShop[i], "count");
+		}
+		State<UIAchievementState>(ui, "UIAchievement");
 	}
 
 	private static void Settings(Transform ui)

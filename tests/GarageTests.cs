@@ -110,7 +110,7 @@ public class GarageTests
 	}
 
 	// Job 6: start (charged), countdown with a falling speed-up price, speed-up with gold, the gold
-	// shop when gold is short, expiry while the screen is closed, LEVEL MAX at 5.
+	// shop when gold is short, expiry while the screen is closed, LEVEL MAX at 5 (on screen too).
 	[Fact]
 	public void UpgradeParts()
 	{
@@ -149,6 +149,48 @@ public class GarageTests
 		Assert.Equal(1, GamePreferences.Instance.GetUserCarData(0).GetSuspensionLevel());
 		Assert.Equal("LEVEL 2", TestGame.Text("part1/level"));
 		Assert.Equal(0, GamePreferences.Instance.GetUserCarData(0).GetUpgradeTime(1));
+		PlayerPrefs.SetInt("CarPart0_2", 4);
+		PlayerPrefs.SetString("CarUpgrade0_2", "" + (now - 1400));
+		TestGame.Click("part2");
+		Assert.True(TestGame.Shown("part2/buttonSpeedup"));
+		PlayerPrefs.SetString("CarUpgrade0_2", "" + (now - 1600));
+		Host.Step();
+		Assert.Equal("LEVEL MAX", TestGame.Text("part2/level"));
+		Assert.False(TestGame.Shown("part2/buttonSpeedup"));
+	}
+
+	static ShaderParametersNew Paint()
+	{
+		return Host.Find("SceneMainMenu").GetComponent<SceneMainMenu>().carModels[SceneMainMenu.carIndex].GetComponent<ShaderReaderNew>().GetParameters();
+	}
+
+	// The palette paints the garage car, and the paint stays with it through a race; a touch on the
+	// car opens it alone, and showColorPalette brings up the palette.
+	[Fact]
+	public void PaintStaysWithTheCar()
+	{
+		TestGame.Start();
+		Color two = ShaderDataNewManager.Instance.GetShaderParameter(2).mainColor;
+		Assert.NotEqual(two, Paint().mainColor);
+		TestGame.Click("btPaint");
+		TestGame.Click("btColor2");
+		TestGame.Back();
+		Assert.Equal(UIMainMenuState.StateName, TestGame.State());
+		Assert.Equal(two, Paint().mainColor);
+		TestGame.Click("btModeCareer");
+		TestGame.Click("ui_mission_0");
+		TestGame.Click("btTapToStart");
+		TestGame.Back();
+		TestGame.Click("btPauseQuit");
+		Host.Run(1f);
+		TestGame.Back();
+		Assert.Equal(two, Paint().mainColor);
+		TestGame.Click("btShop");
+		TestGame.Click("Container/UICarShop");
+		Assert.Equal(UIViewCarState.StateName, TestGame.State());
+		Assert.False(TestGame.Shown("TopBar") || TestGame.Shown("btColor1"));
+		TestGame.Click("showColorPalette");
+		Assert.True(TestGame.Shown("btColor1"));
 	}
 
 	// Job 3: levels by saved progress, a locked season's price (2 gold a missing star), buying it

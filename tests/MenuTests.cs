@@ -160,7 +160,7 @@ public class MenuTests
 	}
 
 	// In a race the bar hides while loading and running, shows GAME PAUSE (back key, through
-	// RunFunction) and GAME OVER with the menu button, which leaves for the garage; level key 2
+	// RunFunction) with the coin shop over it and GAME OVER with the menu button, which leaves for the garage; level key 2
 	// asks for a rating.
 	[Fact]
 	public void TopBarInRace()
@@ -176,6 +176,10 @@ public class MenuTests
 		Assert.Equal(UIGamePause.StateName, TestGame.State());
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("GAME PAUSE", TestGame.Text("TopBar/nameState/text"));
+		TestGame.Click("ui_TopMenu_Coin");
+		Assert.Equal(UIShopState.StateName, TestGame.State());
+		TestGame.Back();
+		Assert.Equal(UIGamePause.StateName, TestGame.State());
 		Ui().GoNext(UIGameOver.StateName, new object[0]);
 		Host.Run(0.5f);
 		Assert.Equal("GAME OVER", TestGame.Text("TopBar/nameState/text"));
@@ -190,8 +194,8 @@ public class MenuTests
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// More games hides its notice; the special offer opens the promote dialog while it runs, else
-	// the car shop; the free video gives gold.
+	// More games hides its notice, in a new garage too; the special offer opens the promote dialog
+	// while it runs, else the car shop; the free video gives gold; the menu shows the equipped car.
 	[Fact]
 	public void MenuMoreGamesOfferAndVideo()
 	{
@@ -211,5 +215,12 @@ public class MenuTests
 		GamePreferences.Instance.EndSpecialOffer();
 		TestGame.Click("btSpecialOffer");
 		Assert.Equal(UICarShopState.StateName, TestGame.State());
+		TestGame.Click("btNext");
+		TestGame.Back();
+		Assert.Equal(0, SceneMainMenu.carIndex);
+		Assert.Equal(DataLoader.cars[0].carName, TestGame.Text("textCarName"));
+		Application.LoadLevel(GameHelper.SCENE_GARAGE);
+		Host.Run(1f);
+		Assert.False(TestGame.Shown("btMoreGame/notice"));
 	}
 }

@@ -159,6 +159,17 @@ public class GamePreferences
 		PlayerPrefs.SetInt("CarPart" + carIndex + "_" + part, level);
 	}
 
+	// The paint (shaderDataNew index) the car wears; ShaderReaderNew's own 1 until one is chosen.
+	public int GetCarColor(int carIndex)
+	{
+		return PlayerPrefs.GetInt("CarColor" + carIndex, 1);
+	}
+
+	public void SetCarColor(int carIndex, int colorIndex)
+	{
+		PlayerPrefs.SetInt("CarColor" + carIndex, colorIndex);
+	}
+
 	// Start time (Utils.GetTimeNow) of the part's running upgrade, 0 when none runs.
 	public long GetUpgradeStart(int carIndex, int part)
 	{

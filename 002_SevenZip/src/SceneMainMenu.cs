@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Garage scene controller: shows the chosen car model and opens the menu state GameHelper.STATE_MENU
-/// names. UIStateManager.RunFunction reaches ChangeCar and ShowCar.
+/// names. UIStateManager.RunFunction reaches ChangeCar, ShowCar and ChangeColor.
 /// </summary>
 public class SceneMainMenu : MonoBehaviour
 {
@@ -16,6 +16,10 @@ public class SceneMainMenu : MonoBehaviour
 		if (carIndex < 0)
 		{
 			carIndex = ItemManager.Instance.GetUser().GetCarIndex();
+		}
+		for (int i = 0; i < carModels.Length; i++)
+		{
+			carModels[i].GetComponent<ShaderReaderNew>().SetColorIndex(GamePreferences.Instance.GetCarColor(i), true);
 		}
 		ShowCar(carIndex);
 		string state = UIMainMenuState.StateName;
@@ -33,6 +37,13 @@ public class SceneMainMenu : MonoBehaviour
 	public void ChangeCar(int delta)
 	{
 		ShowCar((carIndex + delta + Var.MAX_CAR_COUNT) % Var.MAX_CAR_COUNT);
+	}
+
+	// Paints the car shown, and keeps the paint with that car.
+	public void ChangeColor(int colorIndex)
+	{
+		carModels[carIndex].GetComponent<ShaderReaderNew>().SetColorIndex(colorIndex, true);
+		GamePreferences.Instance.SetCarColor(carIndex, colorIndex);
 	}
 
 	public void ShowCar(int index)

@@ -239,6 +239,8 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 				hasUpgrade = false;
 				if (level >= 5) {
 					carPartsLevel[i].text = "LEVEL MAX";
+					GameHelper.SetActive(carPartsLevel[i], true);
+					GameHelper.SetActive(carPartsSpeedUp[i].gameObject, false);
 				} else {
 					carPartsLevel[i].text = "LEVEL "+ (data.GetCurrentLevel (i) + 1);
 					GameHelper.SetActive(carPartsLevel[i], true);

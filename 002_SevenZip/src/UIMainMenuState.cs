@@ -167,6 +167,12 @@ public class UIMainMenuState : UICoroutineState
 		NGUITools.SetActive(gameObject, true);
 		Singleton<UIEventManager>.Instance.RegisterListener(OnButtonClick);
 		GameHelper.PlayUICenterInOutAnimation(containerAnimation, true, isBack);
+		GameHelper.SetActive(moreGameNotice, !GamePreferences.Instance.IsMoreGameClicked);
+		// The menu shows the equipped car, whichever car the shop showed last.
+		int carIndex = ItemManager.Instance.GetUser().GetCarIndex();
+		Singleton<UIStateManager>.Instance.RunFunction("ShowCar", carIndex);
+		textCarName.text = DataLoader.cars[carIndex].carName;
+		textCarRank.text = DataLoader.cars[carIndex].carLevel;
 		// The daily bonus opens once a run, while today's bonus is unclaimed.
 		if (!GameHelper.isShowingDailyBonus && Platform.GetBonusCount() != -1) {
 			Singleton<UIStateManager>.Instance.ShowDialog(DailyBonusManager.DialogName);

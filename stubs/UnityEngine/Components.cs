@@ -113,6 +113,7 @@ namespace UnityEngine
 		public Material(Material source) { name = source.name; properties = new Dictionary<string, object>(source.properties); mainTexture = source.mainTexture; }
 		T Get<T>(string key) { object v; return properties.TryGetValue(key, out v) ? (T)v : default(T); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public bool HasProperty(string name) { return properties.ContainsKey(name); }
 		public Color GetColor(string name) { return Get<Color>(name); }
 		public void SetColor(string name, Color value) { properties[name] = value; }
 		public Vector4 GetVector(string name) { return Get<Vector4>(name); }
@@ -125,7 +126,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material instance;
+		internal Material instance;
 		public Material sharedMaterial;
 		public bool enabled = true;
 		// As in Unity, reading material gives this renderer its own copy.

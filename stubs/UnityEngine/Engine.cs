@@ -421,6 +421,12 @@ namespace UnityEngine
 					UIButtonColor b = go.GetComponent<UIButtonColor>();
 					text.AppendLine(go.transform.Path() + " " + what + (b != null && b.state == UIButtonColor.State.Disabled ? " (disabled)" : string.Empty));
 				}
+				// A painted model, as the camera would show it.
+				Renderer r = go.GetComponent<Renderer>();
+				if (r != null && r.enabled && r.instance != null && r.instance.HasProperty("_Color"))
+				{
+					text.AppendLine(go.transform.Path() + " paint " + r.instance.color);
+				}
 			}
 			return text.ToString();
 		}
