@@ -239,13 +239,11 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 				hasUpgrade = false;
 				if (level >= 5) {
 					carPartsLevel[i].text = "LEVEL MAX";
-					GameHelper.SetActive(carPartsLevel[i], true);
-					GameHelper.SetActive(carPartsSpeedUp[i].gameObject, false);
 				} else {
 					carPartsLevel[i].text = "LEVEL "+ (data.GetCurrentLevel (i) + 1);
-					GameHelper.SetActive(carPartsLevel[i], true);
-					GameHelper.SetActive(carPartsSpeedUp[i].gameObject, false);
 				}
+				GameHelper.SetActive(carPartsLevel[i], true);
+				GameHelper.SetActive(carPartsSpeedUp[i].gameObject, false);
 				continue;
 			}
 		}
