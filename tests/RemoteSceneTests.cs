@@ -109,6 +109,10 @@ public class RemoteSceneTests : IDisposable
 		Host.Run(0.5f);
 		Assert.Equal("Scene2_1", Application.loadedLevelName);
 		Assert.Equal(Data("sample.txt"), asset.content.data);
+		// A second load keeps the bundle already open.
+		AssetBundle bundle = asset.content;
+		Assert.True(asset.Load());
+		Assert.Same(bundle, asset.content);
 	}
 
 	[Theory]

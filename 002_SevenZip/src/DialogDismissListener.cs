@@ -79,7 +79,7 @@ public class DialogDismissListener : MonoBehaviour
 	private void Update()
 	{
 		// With timeScale below 0.1 the clips barely advance, so they are stepped by real delta
-		// time and sampled by hand.
+		// time in their own direction and sampled by hand.
 		if (this.childAnimations != null && Time.timeScale < 0.1f)
 		{
 			for (int i = 0; i < this.childAnimations.Length; i++)
@@ -89,7 +89,8 @@ public class DialogDismissListener : MonoBehaviour
 					AnimationClip clip = this.childAnimations[i].clip;
 					if (clip != null)
 					{
-						this.childAnimations[i][clip.name].time += RealTime.deltaTime;
+						AnimationState state = this.childAnimations[i][clip.name];
+						state.time += RealTime.deltaTime * state.speed;
 						this.childAnimations[i].Sample();
 					}
 				}

@@ -360,7 +360,7 @@ public class UIGameOver : UICoroutineState {
                 GameHelper.SetActive(buttonSpecialOffer, false);
                 Platform.ShowFeatureView();
             }
-            GameHelper.SetActive(buttonFreeVideo, !unityAdsCollected);
+            GameHelper.SetActive(buttonFreeVideo, !unityAdsCollected && GamePreferences.Instance.GetFreeVideoTimesToday(UnityAdsFeature.RewardTripletOrMore) < 3 && (ItemManager.totalRewardGold > 0 || ItemManager.totalRewardCoin > 0));
         }
     }
 

@@ -125,10 +125,10 @@ public class UIMainMenuState : UICoroutineState
 			break;
 		case "btSpecialOffer":
 			SoundManager.PlaySound((int)SoundConfig.BUTTON_OTHER);
-			specialOfferIndex = GamePreferences.Instance.GetSpecialOfferIndex();
+			int specialIndex = GamePreferences.Instance.GetSpecialOfferIndex();
 			// An active offer (not -1) opens the promotion dialog; otherwise the shop opens on the
 			// displayed car.
-			if (specialOfferIndex != -1) {// LTO时间已过,没有则弹出，有则购买
+			if (specialIndex != -1) {// LTO时间已过,没有则弹出，有则购买
 				Singleton<UIStateManager>.Instance.ShowDialog(DialogPromote.DialogName);
 			} else {
 				UICarShopState.carIndexShow = SceneMainMenu.carIndex;

@@ -253,6 +253,8 @@ public class UIModeCareerState : UICoroutineState
         UIModeCareerState.seasonIndex = seasonIndex;
         mDataSeason = DataLoader.mapSeasons[seasonIndex];
 
+        // A panel still sliding out from a tap within the last 0.2 s goes now.
+        DestroyOld();
         missionPanelOld = missionPanel;
         // The new panel is created before the old one is destroyed so both exist during the slide.
         missionPanel = GameHelper.CreateGameObject(missionPanelPrefab, container, "missionPanel").transform;
