@@ -75,7 +75,7 @@ public class AssetBase
 			}
 			namePath = Application.persistentDataPath + "/" + nameFull;
 			namePathZip = Application.persistentDataPath + "/" + nameZip;
-			if (GamePreferences.Instance.GetDownloadVersion(name) != 9)
+			if (GamePreferences.Instance.GetDownloadVersion(name) != DownloadManager.DOWNLOAD_VERSION)
 			{
 				Utils.DeleteFile(namePath);
 			}

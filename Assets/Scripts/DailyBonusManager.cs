@@ -7,7 +7,7 @@ using UnityEngine;
 public class DailyBonusManager : Dialog, OnButtonClickListener
 {
 	/// <summary>
-	/// Day states passed to SetBg as plain numbers: 0 claimed, 1 claimable now, 2 still to come.
+	/// Day states passed to SetBg: claimed, claimable now, still to come.
 	/// </summary>
 	private const int CLAIMED = 0;
 	private const int CLAIMING = 1;
@@ -50,8 +50,8 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 			buttonClaim[i] = buttonBonus[i].FindChild("button").GetComponent<UIButton>();
 			dayTitle[i].text = "DAY " + (i + 1);
 			dayPrice[i].text = string.Empty + Var.dailyReward[i];
-			// A reward type of 1 shows silver coins; any other value shows gold.
-			image.spriteName = ((Var.dailyRewardType[i] != 1) ? "ICON_goldCoins_2" : "ICON_silverCoins_1");
+			// A coin reward shows silver coins; any other type shows gold.
+			image.spriteName = ((Var.dailyRewardType[i] != MONEY_TYPE.TYPE_COIN) ? "ICON_goldCoins_2" : "ICON_silverCoins_1");
 			GameHelper.InitButtonClickListener(buttonClaim[i], i, this);
 		}
 		isCancellable = false;
@@ -82,7 +82,7 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 			int dayAlreadyGot = Platform.GetBonusAlreadyGot() % 7;
 			for (int i = 0; i < buttonBonus.Length; i++)
 			{
-				SetBg(dayImage[i], dayBgImage[i], i, (i > dayAlreadyGot) ? 2 : 0);
+				SetBg(dayImage[i], dayBgImage[i], i, (i > dayAlreadyGot) ? TOCLAIM : CLAIMED);
 				GameHelper.SetActive(buttonClaim[i], false);
 			}
 		}
@@ -92,7 +92,7 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 			bonusIndex %= 7;
 			// The top bar stays hidden while a claim is pending; Dismiss shows it again.
 			Singleton<UIStateManager>.Instance.ShowTopBarAnimation(false);
-			SetBg(dayImage[bonusIndex], dayBgImage[bonusIndex], bonusIndex, 1);
+			SetBg(dayImage[bonusIndex], dayBgImage[bonusIndex], bonusIndex, CLAIMING);
 			GameHelper.SetActive(buttonClaim[bonusIndex], true);
 			for (int i = 0; i < buttonBonus.Length;i++)
 			{
@@ -100,39 +100,38 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 				{
 					continue;
 				}
-				SetBg(dayImage[i], dayBgImage[i], i, (i >= bonusIndex) ? 2 : 0);
+				SetBg(dayImage[i], dayBgImage[i], i, (i >= bonusIndex) ? TOCLAIM : CLAIMED);
 				GameHelper.SetActive(buttonClaim[i], false);
 			}
 		}
 	}
 	
 	/// <summary>
-	/// Status 0 is claimed, 1 is claimable now and 2 is upcoming. Day 1 has no upcoming art, so any
-	/// nonzero status shows its "now" look. Day 7 has its own sprites; the other days share the
-	/// day-2 set.
+	/// Day 1 has no upcoming art, so any unclaimed status shows its "now" look. Day 7 has its own
+	/// sprites; the other days share the day-2 set.
 	/// </summary>
 	private void SetBg(UISprite sprite, UISprite sprite2, int index, int status)
 	{
 		if (index == 0)
 		{
-			sprite.spriteName = ((status != 0) ? "BG_day1now" : "BG_day1get");
-			sprite2.spriteName = ((status != 0) ? "BG_2" : "BG_1");
+			sprite.spriteName = ((status != CLAIMED) ? "BG_day1now" : "BG_day1get");
+			sprite2.spriteName = ((status != CLAIMED) ? "BG_2" : "BG_1");
 		}
 		else if (index == 6)
 		{
-			if (status == 0)
+			if (status == CLAIMED)
 			{
 				sprite.spriteName = "BG_day7get";
 				sprite2.spriteName = "BG_1";
 				return;
 			}
-			sprite.spriteName = ((status != 1) ? "BG_day7" : "BG_day7now");
-			sprite2.spriteName = ((status != 1) ? "BG_3" : "BG_2");
+			sprite.spriteName = ((status != CLAIMING) ? "BG_day7" : "BG_day7now");
+			sprite2.spriteName = ((status != CLAIMING) ? "BG_3" : "BG_2");
 		}
 		else
 		{
-			sprite.spriteName = ((status != 0) ? ((status != 1) ? "BG_day2" : "BG_day2now") : "BG_day2get");
-			sprite2.spriteName = (status != 0) ? ((status != 1) ? "BG_3" : "BG_2") : "BG_1";
+			sprite.spriteName = ((status != CLAIMED) ? ((status != CLAIMING) ? "BG_day2" : "BG_day2now") : "BG_day2get");
+			sprite2.spriteName = (status != CLAIMED) ? ((status != CLAIMING) ? "BG_3" : "BG_2") : "BG_1";
 		}
 	}
 	
@@ -141,7 +140,7 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 		Debug.Log("on button click: " + buttonId);
 		if (buttonId == 100)
 		{
-			SoundManager.PlaySound(0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			Dismiss();
 			return;
 		}
@@ -150,12 +149,12 @@ public class DailyBonusManager : Dialog, OnButtonClickListener
 		if (buttonId >= 0 && buttonId < dayCount && bonusIndex >= 0)
 		{
 			Platform.FlurryLogEventMap("View", "daily_bonus", string.Empty + bonusIndex);
-			SoundManager.PlaySound(0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			GameHelper.SetActive(buttonClaim[bonusIndex], false);
 			GamePreferences.Instance.SaveMoney(Var.dailyRewardType[bonusIndex], Var.dailyReward[bonusIndex]);
 			// The coins are saved before the platform count is advanced.
 			Platform.SetBonusCount();
-			SetBg(dayImage[bonusIndex], dayBgImage[bonusIndex], bonusIndex, 0);
+			SetBg(dayImage[bonusIndex], dayBgImage[bonusIndex], bonusIndex, CLAIMED);
 			// After this, clicks do nothing until ShowDailyBonus runs again.
 			bonusIndex = -1;
 		}

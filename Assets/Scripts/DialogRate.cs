@@ -27,11 +27,11 @@ public class DialogRate : Dialog, OnButtonClickListener
 		switch (buttonId)
 		{
 		case 10001:
-			SoundManager.PlaySound(0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			Dismiss();
 			break;
 		case 10002:
-			SoundManager.PlaySound(0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			Dismiss();
 			Platform.Rating();
 			break;

@@ -59,12 +59,12 @@ public class DialogSettings : Dialog, OnButtonClickListener
 		SetOnOrOff(buttonNotification, "BT_on", "BT_off", Platform.IsNotificationOn());
 		SetOnOrOff(buttonDirectionGuide, "BT_on", "BT_off", instance.IsDirectionArrowShow);
 		// Only control types 0 and 1 are drawn; any other value leaves both markers as they were.
-		if (instance.ControlType == 0)
+		if (instance.ControlType == UIConfig.ControlType0)
 		{
 			GameHelper.SetActive(spriteControl0, true);
 			GameHelper.SetActive(spriteControl1, false);
 		}
-		else if (instance.ControlType == 1)
+		else if (instance.ControlType == UIConfig.ControlType1)
 		{
 			GameHelper.SetActive(spriteControl0, false);
 			GameHelper.SetActive(spriteControl1, true);
@@ -74,7 +74,7 @@ public class DialogSettings : Dialog, OnButtonClickListener
 	public void OnButtonClick(string buttonName, int buttonId)
 	{
 		// The click sound plays before any setting changes, for every button including close.
-		SoundManager.PlaySound(0, true, false);
+		SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 		switch (buttonId)
 		{
 		case 10:
@@ -97,9 +97,9 @@ public class DialogSettings : Dialog, OnButtonClickListener
 		{
 			int controlType = GamePreferences.Instance.ControlType;
 			// Tapping the mode that is already selected does nothing.
-			if (controlType != 0)
+			if (controlType != UIConfig.ControlType0)
 			{
-				GamePreferences.Instance.ControlType = 0;
+				GamePreferences.Instance.ControlType = UIConfig.ControlType0;
 				ResetButtonStatus();
 			}
 			break;
@@ -107,9 +107,9 @@ public class DialogSettings : Dialog, OnButtonClickListener
 		case 15:
 		{
 			int controlType2 = GamePreferences.Instance.ControlType;
-			if (controlType2 != 1)
+			if (controlType2 != UIConfig.ControlType1)
 			{
-				GamePreferences.Instance.ControlType = 1;
+				GamePreferences.Instance.ControlType = UIConfig.ControlType1;
 				ResetButtonStatus();
 			}
 			break;

@@ -8,7 +8,7 @@ public class ItemManager
 	public static int levelIndex;
 	public static bool isGameWin;
 	// Which tasks the last race completed for the first time.
-	public static bool[] taskCompletedNew = new bool[3];
+	public static bool[] taskCompletedNew = new bool[DataConfig.LEVEL_TASK_NUM];
 	public static int totalRewardCoin;
 	public static int totalRewardGold;
 	public static int gameWinTimes;

@@ -160,15 +160,15 @@ public class ShaderDataNewManager
 		for (int i = 0; i < itemCount; i++)
 		{
 			ShaderParametersNew shaderParametersNew = new ShaderParametersNew();
-			shaderParametersNew.index = Utils.parseInt(lines[i * 9 + 1]);
-			shaderParametersNew.mainColor = Utils.StringToColor(lines[i * 9 + 2]);
-			shaderParametersNew.specColor = Utils.StringToColor(lines[i * 9 + 3]);
-			shaderParametersNew.specOffset = Utils.StringToVector2(lines[i * 9 + 4]);
-			shaderParametersNew.specRange = Utils.parseFloat(lines[i * 9 + 5]);
-			shaderParametersNew.shininess = Utils.parseFloat(lines[i * 9 + 6]);
-			shaderParametersNew.reflAmount = Utils.parseFloat(lines[i * 9 + 7]);
-			shaderParametersNew.rimPower = Utils.parseFloat(lines[i * 9 + 8]);
-			shaderParametersNew.shlightingScale = Utils.parseFloat(lines[i * 9 + 9]);
+			shaderParametersNew.index = Utils.parseInt(lines[i * ITEM_COUNT + 1]);
+			shaderParametersNew.mainColor = Utils.StringToColor(lines[i * ITEM_COUNT + 2]);
+			shaderParametersNew.specColor = Utils.StringToColor(lines[i * ITEM_COUNT + 3]);
+			shaderParametersNew.specOffset = Utils.StringToVector2(lines[i * ITEM_COUNT + 4]);
+			shaderParametersNew.specRange = Utils.parseFloat(lines[i * ITEM_COUNT + 5]);
+			shaderParametersNew.shininess = Utils.parseFloat(lines[i * ITEM_COUNT + 6]);
+			shaderParametersNew.reflAmount = Utils.parseFloat(lines[i * ITEM_COUNT + 7]);
+			shaderParametersNew.rimPower = Utils.parseFloat(lines[i * ITEM_COUNT + 8]);
+			shaderParametersNew.shlightingScale = Utils.parseFloat(lines[i * ITEM_COUNT + 9]);
 			shaderDataDict.Add(shaderParametersNew);
 		}
 	}
@@ -176,20 +176,20 @@ public class ShaderDataNewManager
 	private void SaveData()
 	{
 		int count = shaderDataDict.Count;
-		string[] lines = new string[count * 9 + 1];
+		string[] lines = new string[count * ITEM_COUNT + 1];
 		lines[0] = string.Empty + count;
 		for (int i = 0; i < shaderDataDict.Count; i++)
 		{
 			ShaderParametersNew shaderParametersNew = shaderDataDict[i];
-			lines[i * 9 + 1] = string.Empty + shaderParametersNew.index;
-			lines[i * 9 + 2] = Utils.ColorToString(shaderParametersNew.mainColor);
-			lines[i * 9 + 3] = Utils.ColorToString(shaderParametersNew.specColor);
-			lines[i * 9 + 4] = Utils.Vector2ToString(shaderParametersNew.specOffset);
-			lines[i * 9 + 5] = string.Empty + shaderParametersNew.specRange;
-			lines[i * 9 + 6] = string.Empty + shaderParametersNew.shininess;
-			lines[i * 9 + 7] = string.Empty + shaderParametersNew.reflAmount;
-			lines[i * 9 + 8] = string.Empty + shaderParametersNew.rimPower;
-			lines[i * 9 + 9] = string.Empty + shaderParametersNew.shlightingScale;
+			lines[i * ITEM_COUNT + 1] = string.Empty + shaderParametersNew.index;
+			lines[i * ITEM_COUNT + 2] = Utils.ColorToString(shaderParametersNew.mainColor);
+			lines[i * ITEM_COUNT + 3] = Utils.ColorToString(shaderParametersNew.specColor);
+			lines[i * ITEM_COUNT + 4] = Utils.Vector2ToString(shaderParametersNew.specOffset);
+			lines[i * ITEM_COUNT + 5] = string.Empty + shaderParametersNew.specRange;
+			lines[i * ITEM_COUNT + 6] = string.Empty + shaderParametersNew.shininess;
+			lines[i * ITEM_COUNT + 7] = string.Empty + shaderParametersNew.reflAmount;
+			lines[i * ITEM_COUNT + 8] = string.Empty + shaderParametersNew.rimPower;
+			lines[i * ITEM_COUNT + 9] = string.Empty + shaderParametersNew.shlightingScale;
 		}
 		setupFileText = string.Empty;
 		for (int j = 0; j < lines.Length; j++)

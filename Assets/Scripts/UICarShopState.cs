@@ -111,7 +111,7 @@ public class UICarShopState : UICoroutineState
 		}
 		// carData.index is zero-based, so the first car reads "1/" plus the car count.
 		carTotal.text = "" + (carData.index + 1) + "/" + Var.MAX_CAR_COUNT;
-		carPriceType.spriteName = carData.buyType == 1 ? "ICON_Coin" : "ICON_Gold";
+		carPriceType.spriteName = carData.buyType == MONEY_TYPE.TYPE_COIN ? "ICON_Coin" : "ICON_Gold";
 		
 		carParametera.text = data.TopSpeed + "km/h";
 		// Bars map a stat range onto PROGRESS_WIDTH: top speed 150 to 350, so 250 km/h gives 210 *
@@ -152,14 +152,14 @@ public class UICarShopState : UICoroutineState
 		switch (buttonName)
 		{
 		case "btPre":
-			SoundManager.PlaySound (0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			// The 3D car is switched elsewhere through RunFunction; that must have updated
 			// SceneMainMenu.carIndex before PlayAnimation reads it.
 			Singleton<UIStateManager>.Instance.RunFunction("ChangeCar", -1, null);
 			Singleton<UIEventManager>.Instance.StartCoroutine(PlayAnimation());
 			break;
 		case "btNext":
-			SoundManager.PlaySound (0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			Singleton<UIStateManager>.Instance.RunFunction("ChangeCar", 1, null);
 			Singleton<UIEventManager>.Instance.StartCoroutine(PlayAnimation());
 			break;
@@ -168,7 +168,7 @@ public class UICarShopState : UICoroutineState
 			// Every action that leaves this screen or changes the car is ignored until the scene
 			// reports the car model as ready.
 			if (SceneMainMenu.IsCarReady) {
-				SoundManager.PlaySound (0, true, false);
+				SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 				UIViewCarState.IsShowColorPaletteFirst = true;
 				GoNextState (UIViewCarState.StateName, null);
 			}
@@ -176,7 +176,7 @@ public class UICarShopState : UICoroutineState
 
 		case "UICarShop":
 			if (SceneMainMenu.IsCarReady) {
-				SoundManager.PlaySound (0, true, false);
+				SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 				UIViewCarState.IsShowColorPaletteFirst = false;
 				GoNextState (UIViewCarState.StateName, null);
 			}
@@ -184,7 +184,7 @@ public class UICarShopState : UICoroutineState
 
 		case "btUpgrade":
 			if (SceneMainMenu.IsCarReady) {
-				SoundManager.PlaySound (0, true, false);
+				SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 				GoNextState (UICarUpgradeState.StateName, null);
 				// The tutorial is advanced after requesting the upgrade screen so its next step is
 				// aimed at that screen.
@@ -197,7 +197,7 @@ public class UICarShopState : UICoroutineState
 
 		case "btEquip":
 			if (SceneMainMenu.IsCarReady) {
-				SoundManager.PlaySound (0, true, false);
+				SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 				// Equipping the car already in use turns the button into "RACING" and goes
 				// straight to career mode with the shown car.
 				if (ItemManager.Instance.GetUser ().GetCarIndex () == carIndex) {
@@ -213,7 +213,7 @@ public class UICarShopState : UICoroutineState
 
 		case "btBuy":
 			if (SceneMainMenu.IsCarReady) {
-				SoundManager.PlaySound (0, true, false);
+				SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 				if (data != null) {
 					int needMoney = carData.buyPrice;
 					// If the player is short, the shop opens on the currency the car is priced in
@@ -294,7 +294,7 @@ public class UICarShopState : UICoroutineState
 
 		if (keyCode == KeyCode.Escape)
 		{
-			SoundManager.PlaySound (0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			if (PreState != null)
 				BackState (null);
 			else

@@ -80,7 +80,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 		for (int i = 0; i < carParts.Length; i++) {
 			int level = data.GetCurrentLevel (i);
 			// Once the first part is maxed during the tutorial, the tutorial jumps to step 18.
-			if (level >= 5) {
+			if (level >= UserCarData.MAX_LEVEL) {
 				carPartsLevel[i].text = "LEVEL MAX";
 				GameHelper.SetActive(carPartsLevel[i], true);
 				GameHelper.SetActive(carPartsSpeedUp[i].gameObject, false);
@@ -110,7 +110,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 					GameHelper.SetActive(carPartsUpgradeTime[i], false);
 					int price = data.GetUpgradePrice(i);
 					int priceType = data.GetUpgradePriceType(i);
-					carPartsUpgradePriceType[i].spriteName = priceType == 1 ? "ICON_Coin" : "ICON_Gold";
+					carPartsUpgradePriceType[i].spriteName = priceType == MONEY_TYPE.TYPE_COIN ? "ICON_Coin" : "ICON_Gold";
 					// The price turns red, using NGUI colour tags, when the player cannot afford
 					// it, but the button can still be pressed.
 					if(GamePreferences.Instance.GetMoney(priceType) < price)
@@ -145,7 +145,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 		// Engine (0) and transmission (2) both drive top speed and acceleration, so previewing
 		// either shows the next-level bar, until both are maxed.
 		if (partIndex == 0 || partIndex == 2) {
-			if (data.GetEngineLevel () < 5 || data.GetTransmissionLevel () < 5) {
+			if (data.GetEngineLevel () < UserCarData.MAX_LEVEL || data.GetTransmissionLevel () < UserCarData.MAX_LEVEL) {
 				carParameterProcessa1.width = (int)(PROGRESS_WIDTH * (data.TopSpeedNext - 150f) / 200f);
 				GameHelper.SetActive(carParameterProcessa1, true);
 			} else {
@@ -158,7 +158,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 		carParameterProcessb2.width = (int)(PROGRESS_WIDTH * (1- (data.MaxAccelTime - 2f) / 2.5f));
 		carParameterProcessb0.width = (int)(PROGRESS_WIDTH * (1-(data.MaxAccelTimeMax - 2f) / 2.5f));
 		if (partIndex == 0 || partIndex == 2) {
-			if (data.GetEngineLevel () < 5 || data.GetTransmissionLevel () < 5) {
+			if (data.GetEngineLevel () < UserCarData.MAX_LEVEL || data.GetTransmissionLevel () < UserCarData.MAX_LEVEL) {
 				carParameterProcessb1.width = (int)(PROGRESS_WIDTH * (1f-(data.MaxAccelTimeNext - 2f) / 2.5f));
 				GameHelper.SetActive(carParameterProcessb1, true);
 			} else {
@@ -171,7 +171,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 		carParameterProcessc2.width = (int)(PROGRESS_WIDTH * (data.NitroAcceleration - 5f) / 6f);
 		carParameterProcessc0.width = (int)(PROGRESS_WIDTH * (data.NitroAccelerationMax - 5f) / 6f);
 		// Nitro (3) only affects the nitro bar and suspension (1) only the control bar.
-		if (partIndex == 3 && data.GetNitroLevel() < 5) {
+		if (partIndex == 3 && data.GetNitroLevel() < UserCarData.MAX_LEVEL) {
 			carParameterProcessc1.width = (int)(PROGRESS_WIDTH * (data.NitroAccelerationNext - 5f) / 6f);
 			GameHelper.SetActive(carParameterProcessc1, true);
 		} else {
@@ -180,7 +180,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 		carParameterd.text = "" + data.ControlScore;
 		carParameterProcessd2.width = (int)(PROGRESS_WIDTH * (data.ControlScore - 100f) / 180f);
 		carParameterProcessd0.width = (int)(PROGRESS_WIDTH * (data.ControlScoreMax - 100f) / 180f);
-		if (partIndex == 1 && data.GetSuspensionLevel() < 5) {
+		if (partIndex == 1 && data.GetSuspensionLevel() < UserCarData.MAX_LEVEL) {
 			carParameterProcessd1.width = (int)(PROGRESS_WIDTH * (data.ControlScoreNext - 100f) / 180f);
 			GameHelper.SetActive(carParameterProcessd1, true);
 		} else {
@@ -209,7 +209,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 				// The gold cost falls as the remaining time shrinks.
 				int price = ItemManager.TimeToGold(upgradeTime);
 				carPartsUpgradeTime[i].text = "" + Utils.FormatTimeWithHour(upgradeTime);
-				if(price > GamePreferences.Instance.GetMoney(2))
+				if(price > GamePreferences.Instance.GetMoney(MONEY_TYPE.TYPE_GOLD))
 					carPartsUpgradePrice[i].text = "SPEEDUP   [ff0000]" + price +"[-]" ;
 				else
 					carPartsUpgradePrice[i].text = "SPEEDUP   [ffffff]" + price + "[-]" ;
@@ -237,7 +237,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 				GameHelper.SetActive (carPartsUpgradeTime [i], false);
 				level = data.GetCurrentLevel (i);
 				hasUpgrade = false;
-				if (level >= 5) {
+				if (level >= UserCarData.MAX_LEVEL) {
 					carPartsLevel[i].text = "LEVEL MAX";
 				} else {
 					carPartsLevel[i].text = "LEVEL "+ (data.GetCurrentLevel (i) + 1);
@@ -280,7 +280,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 	{
 		Debug.Log ("onbuttonclick:" + buttonName + " id:" + buttonId);
 		if (!Utils.isNull (buttonName) && buttonName.Equals ("btFreeGold")) {
-			Platform.ShowUnityAds(1);
+			Platform.ShowUnityAds(UnityAdsFeature.UpgradeFinish);
 			return;
 		}
 
@@ -292,14 +292,14 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 			}
 			Click (buttonId - 1000);
 		} else if (buttonId >= 2000 && buttonId < 2100) {
-			// A speed-up charges gold (currency 2) based on the time left. A start charges the
+			// A speed-up charges gold based on the time left. A start charges the
 			// part's own price and currency.
 			int i = buttonId - 2000;
 			upgradeTime = data.GetUpgradeTime(i) ;
 			if (upgradeTime > 0) {
 				int price = ItemManager.TimeToGold(upgradeTime);
-				if (GamePreferences.Instance.GetMoney(2) >= price) {
-					GamePreferences.Instance.SaveMoney (2, -price);
+				if (GamePreferences.Instance.GetMoney(MONEY_TYPE.TYPE_GOLD) >= price) {
+					GamePreferences.Instance.SaveMoney (MONEY_TYPE.TYPE_GOLD, -price);
 					data.UpgradeFinished (i);
 					hasUpgrade = false;
                     if (GamePreferences.Instance.TutorialMenu){
@@ -315,7 +315,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 						GamePreferences.TutorialStep = -1;
 					    Singleton<UIStateManager>.Instance.RunFunction("Tutorial", -1);
 					}
-					UIShopState.SHOP_TYPE = 2;
+					UIShopState.SHOP_TYPE = MONEY_TYPE.TYPE_GOLD;
 					GoNextState (UIShopState.StateName);
 				}
 			} else if (upgradeTime == 0) {
@@ -385,8 +385,8 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 				break;
 			}
 		}
-		// The free video is limited to one use per day for type 1.
-		freeVideoUsedToday = GamePreferences.Instance.GetFreeVideoTimesToday(1) >= 1;
+		// The upgrade video is limited to one use per day.
+		freeVideoUsedToday = GamePreferences.Instance.GetFreeVideoTimesToday(UnityAdsFeature.UpgradeFinish) >= 1;
 		// Forced, so the button starts disabled and static whatever state it was left in.
 		SetFreeVideoButtonState (false, true);
 		partIndex = -1;
@@ -414,7 +414,7 @@ public class UICarUpgradeState : UICoroutineState, OnButtonClickListener
 
 		if (keyCode == KeyCode.Escape)
 		{
-			SoundManager.PlaySound (0, true, false);
+			SoundManager.PlaySound((int)SoundManager.SOUND_TYPE.Button_Press, true, false);
 			if (PreState != null)
 				BackState (null);
 			else

@@ -73,7 +73,7 @@ public class UIGameOver : UICoroutineState {
                 if (seasonIndex >= DataLoader.mapSeasons.Length) {
                     Singleton<UIStateManager>.Instance.RunFunction("LeaveGameScene");
                     GameHelper.SCENE_NEXT = GameHelper.SCENE_GARAGE;
-                    GameHelper.STATE_MENU = 1;
+                    GameHelper.STATE_MENU = (int)UIStatesConfig.MODE_MENU;
                     UIModeCareerState.seasonIndex = seasonIndex - 1;
                     Application.LoadLevel(GameHelper.SCENE_LOADING);
                     return;
@@ -83,7 +83,7 @@ public class UIGameOver : UICoroutineState {
                 if (DataLoader.mapSeasons[seasonIndex].star_need > DataLoader.mapSeasons[seasonIndex - 1].star_got_all) {
                     Singleton<UIStateManager>.Instance.RunFunction("LeaveGameScene");
                     GameHelper.SCENE_NEXT = GameHelper.SCENE_GARAGE;
-                    GameHelper.STATE_MENU = 1;
+                    GameHelper.STATE_MENU = (int)UIStatesConfig.MODE_MENU;
                     UIModeCareerState.seasonIndex = seasonIndex;
                     Application.LoadLevel(GameHelper.SCENE_LOADING);
                     return;                
@@ -110,7 +110,7 @@ public class UIGameOver : UICoroutineState {
             SoundManager.PlaySound((Sound.multi_button));
             Singleton<UIStateManager>.Instance.RunFunction("LeaveGameScene");
             GameHelper.SCENE_NEXT = GameHelper.SCENE_GARAGE;
-            GameHelper.STATE_MENU = 1;
+            GameHelper.STATE_MENU = (int)UIStatesConfig.MODE_MENU;
             UIModeCareerState.seasonIndex = ItemManager.seasonIndex;
             Platform.HideFeatureView();
             Application.LoadLevel(GameHelper.SCENE_LOADING);
@@ -254,7 +254,7 @@ public class UIGameOver : UICoroutineState {
         spriteRank.spriteName = "Number" + GameScene.playerRank;
         spriteRaceType.spriteName = "ICON_MatchType" + dataLevel.race_type;
         // Assumes taskList and textTask each hold at least three entries.
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < DataConfig.LEVEL_TASK_NUM; i++) {
             textTask[i].text = DataLoader.GetTaskDesp(dataLevel.taskList[i]);
         }
 

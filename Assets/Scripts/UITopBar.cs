@@ -156,7 +156,7 @@ public class UITopBar : MonoBehaviour
                 // The career screen is set to reopen on the season of the level just left.
                 UIModeCareerState.seasonIndex = ItemManager.seasonIndex;
                 Application.LoadLevel(GameHelper.SCENE_LOADING);
-                Platform.ShowUnityAds(3);
+                Platform.ShowUnityAds((int)AdsConfig.AdSpace.GameOver);
                 break;
 
             case "showColorPalette":
