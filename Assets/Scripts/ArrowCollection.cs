@@ -28,7 +28,7 @@ public class ArrowCollection : MonoBehaviour
 		directionFlag = !directionFlag;
 		for (int i = 0; i < arrowNormalArray.Length; i++)
 		{
-			if (!(arrowNormalArray[i] == null) && !(arrowNormalArray[i].renderer == null))
+			if (arrowNormalArray[i] != null && arrowNormalArray[i].renderer != null)
 			{
 				Vector2 textureOffset = arrowNormalArray[i].renderer.material.GetTextureOffset("_MainTex");
 				arrowNormalArray[i].renderer.material.SetTextureOffset("_MainTex", textureOffset + texOffset);
@@ -36,11 +36,11 @@ public class ArrowCollection : MonoBehaviour
 		}
 		for (int j = 0; j < arrowAnimationArray.Length; j++)
 		{
-			if (!(arrowAnimationArray[j] == null) && !(arrowAnimationArray[j].renderer == null))
+			if (arrowAnimationArray[j] != null && arrowAnimationArray[j].renderer != null)
 			{
 				arrowAnimationArray[j].Play("zhishiUVReverse");
-				Vector2 textureOffset2 = arrowAnimationArray[j].renderer.material.GetTextureOffset("_MainTex");
-				arrowAnimationArray[j].renderer.material.SetTextureOffset("_MainTex", textureOffset2 + texOffset);
+				Vector2 textureOffset = arrowAnimationArray[j].renderer.material.GetTextureOffset("_MainTex");
+				arrowAnimationArray[j].renderer.material.SetTextureOffset("_MainTex", textureOffset + texOffset);
 			}
 		}
 	}

@@ -65,12 +65,12 @@ public class AssetBase
 		{
 			if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer)
 			{
-				url = "http://cdn.example/pc/" + ((!Var.DOWNLOAD_zip_file) ? nameFull : nameZip);
+				url = "http://cdn.example/pc/" + (Var.DOWNLOAD_zip_file ? nameZip : nameFull);
 				IsZipFile = Var.DOWNLOAD_zip_file;
 			}
 			else if (Application.platform == RuntimePlatform.Android)
 			{
-				url = "http://cdn.example/v01/" + ((!Var.DOWNLOAD_zip_file) ? nameFull : nameZip);
+				url = "http://cdn.example/v01/" + (Var.DOWNLOAD_zip_file ? nameZip : nameFull);
 				IsZipFile = Var.DOWNLOAD_zip_file;
 			}
 			namePath = Application.persistentDataPath + "/" + nameFull;
@@ -118,7 +118,7 @@ public class AssetBase
 
 	public void UnLoad(bool isForce)
 	{
-		if (!(content == null) && !(content == null))
+		if (content != null)
 		{
 			content.Unload(isForce);
 			UnityEngine.Object.Destroy(content);
@@ -190,7 +190,7 @@ public class AssetBase
 		Debug.Log(name + "assetbase decompress finished: " + isOK);
 		Action finishCallback = delegate
 		{
-			if (!object.ReferenceEquals(onFinish, null))
+			if (onFinish != null)
 			{
 				onFinish(this);
 			}

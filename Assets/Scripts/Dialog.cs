@@ -21,26 +21,26 @@ public abstract class Dialog : MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		this.dialogDismissListener = base.GetComponent<DialogDismissListener>();
-		if (this.dialogDismissListener == null)
+		dialogDismissListener = GetComponent<DialogDismissListener>();
+		if (dialogDismissListener == null)
 		{
-			this.dialogDismissListener = base.gameObject.AddComponent<DialogDismissListener>();
+			dialogDismissListener = gameObject.AddComponent<DialogDismissListener>();
 		}
-		this.uiPanel = base.GetComponent<UIPanel>();
-		if (this.uiPanel == null)
+		uiPanel = GetComponent<UIPanel>();
+		if (uiPanel == null)
 		{
-			this.uiPanel = base.gameObject.AddComponent<UIPanel>();
+			uiPanel = gameObject.AddComponent<UIPanel>();
 		}
 	}
 	
 	public void SetOnFinished(EventDelegate del)
 	{
-		this.dialogDismissListener.SetOnFinished(del);
+		dialogDismissListener.SetOnFinished(del);
 	}
 	
 	public bool IsDismissing()
 	{
-		return this.dialogDismissListener.IsDismissing();
+		return dialogDismissListener.IsDismissing();
 	}
 	
 	public virtual void Dismiss()

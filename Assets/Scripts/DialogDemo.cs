@@ -29,7 +29,7 @@ public class DialogDemo : Dialog, OnButtonClickListener
 		switch (buttonId)
 		{
 		case 10001:
-			this.Dismiss();
+			Dismiss();
 			break;
 		}
 	}

@@ -10,7 +10,7 @@ public class DialogDismissListener : MonoBehaviour
 	/// <summary>
 	/// Measured in real seconds, so dismissal finishes even while Time.timeScale is zero.
 	/// </summary>
-	private const float DIALOG_DISMISS_DURATIONX = 0.19f;
+	private const float DIALOG_DISMISS_DURATION = 0.19f;
 	private bool dismiss;
 	private float startTime;
 	private Animation[] childAnimations;
@@ -18,61 +18,61 @@ public class DialogDismissListener : MonoBehaviour
 	
 	private void Awake()
 	{
-		this.childAnimations = base.transform.GetComponentsInChildren<Animation>();
+		childAnimations = transform.GetComponentsInChildren<Animation>();
 	}
 	
 	public void SetOnFinished(EventDelegate del)
 	{
 		// NGUI's EventDelegate.Set replaces any earlier callbacks instead of adding to them.
-		EventDelegate.Set(this.onFinished, del);
+		EventDelegate.Set(onFinished, del);
 	}
 	
 	private void OnEnable()
 	{
 		// Re-enabling a dialog clears the flag so it can be dismissed again.
-		this.dismiss = false;
-		if (this.childAnimations == null)
+		dismiss = false;
+		if (childAnimations == null)
 		{
-			this.childAnimations = base.transform.GetComponentsInChildren<Animation>();
+			childAnimations = transform.GetComponentsInChildren<Animation>();
 		}
-		for (int i = 0; i < this.childAnimations.Length; i++)
+		for (int i = 0; i < childAnimations.Length; i++)
 		{
-			foreach (AnimationState animationState in this.childAnimations[i])
+			foreach (AnimationState animationState in childAnimations[i])
 			{
 				animationState.speed = 1f;
 				animationState.time = 0f;
 			}
-			this.childAnimations[i].Play();
+			childAnimations[i].Play();
 		}
-		UnityEngine.Debug.Log("========= dialog on enable" + base.name);
+		Debug.Log("========= dialog on enable" + name);
 	}
 	
 	public bool IsDismissing()
 	{
-		return this.dismiss;
+		return dismiss;
 	}
 	
 	public void Dismiss()
 	{
-		if (this.dismiss)
+		if (dismiss)
 		{
 			return;
 		}
-		this.dismiss = true;
-		this.startTime = Time.realtimeSinceStartup;
-		if (this.childAnimations == null)
+		dismiss = true;
+		startTime = Time.realtimeSinceStartup;
+		if (childAnimations == null)
 		{
-			this.childAnimations = base.transform.GetComponentsInChildren<Animation>();
+			childAnimations = transform.GetComponentsInChildren<Animation>();
 		}
-		for (int i = 0; i < this.childAnimations.Length; i++)
+		for (int i = 0; i < childAnimations.Length; i++)
 		{
-			foreach (AnimationState animationState in this.childAnimations[i])
+			foreach (AnimationState animationState in childAnimations[i])
 			{
 				animationState.speed = -1f;
 				// Starting at the clip end with speed -1 plays the opening animation in reverse.
 				animationState.time = animationState.length;
 			}
-			this.childAnimations[i].Play();
+			childAnimations[i].Play();
 		}
 	}
 	
@@ -80,32 +80,32 @@ public class DialogDismissListener : MonoBehaviour
 	{
 		// With timeScale below 0.1 the clips barely advance, so they are stepped by real delta
 		// time in their own direction and sampled by hand.
-		if (this.childAnimations != null && Time.timeScale < 0.1f)
+		if (childAnimations != null && Time.timeScale < 0.1f)
 		{
-			for (int i = 0; i < this.childAnimations.Length; i++)
+			for (int i = 0; i < childAnimations.Length; i++)
 			{
-				if (this.childAnimations[i].isPlaying)
+				if (childAnimations[i].isPlaying)
 				{
-					AnimationClip clip = this.childAnimations[i].clip;
+					AnimationClip clip = childAnimations[i].clip;
 					if (clip != null)
 					{
-						AnimationState state = this.childAnimations[i][clip.name];
+						AnimationState state = childAnimations[i][clip.name];
 						state.time += RealTime.deltaTime * state.speed;
-						this.childAnimations[i].Sample();
+						childAnimations[i].Sample();
 					}
 				}
 			}
 		}
-		if (!this.dismiss)
+		if (!dismiss)
 		{
 			return;
 		}
 		// Example: startTime 5.0 deactivates on the first frame after 5.19. Deactivation stops
 		// Update, so callbacks run once.
-		if (Time.realtimeSinceStartup - this.startTime > DIALOG_DISMISS_DURATIONX)
+		if (Time.realtimeSinceStartup - startTime > DIALOG_DISMISS_DURATION)
 		{
-			base.gameObject.SetActiveRecursively(false);
-			EventDelegate.Execute(this.onFinished);
+			gameObject.SetActiveRecursively(false);
+			EventDelegate.Execute(onFinished);
 		}
 	}
 }

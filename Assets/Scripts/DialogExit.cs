@@ -10,9 +10,9 @@ public class DialogExit : Dialog, OnButtonClickListener
 
 	public GameObject buttonCancel;
 
-	private float yy;
+	private float spacingY;
 
-	private float xx;
+	private float spacingX;
 
 	public static string DialogName = "DialogExit";
 
@@ -37,18 +37,18 @@ public class DialogExit : Dialog, OnButtonClickListener
 		{
 			Debug.Log("11111111111111");
 			Platform.ShowFullScreenExitSmall();
-			title.transform.localPosition = new Vector3(0f, yy, 0f);
-			buttonExit.transform.localPosition = new Vector3(0f - xx, 0f - yy, 0f);
-			buttonMoreGame.transform.localPosition = new Vector3(0f, 0f - yy, 0f);
-			buttonCancel.transform.localPosition = new Vector3(xx, 0f - yy, 0f);
+			title.transform.localPosition = new Vector3(0f, spacingY, 0f);
+			buttonExit.transform.localPosition = new Vector3(-spacingX, -spacingY, 0f);
+			buttonMoreGame.transform.localPosition = new Vector3(0f, -spacingY, 0f);
+			buttonCancel.transform.localPosition = new Vector3(spacingX, -spacingY, 0f);
 			Platform.HideFeatureView();
 			return;
 		}
 		Debug.Log("22222222222");
 		title.transform.localPosition = new Vector3(0f, 100f, 0f);
-		buttonExit.transform.localPosition = new Vector3(0f - xx, 0f, 0f);
+		buttonExit.transform.localPosition = new Vector3(-spacingX, 0f, 0f);
 		buttonMoreGame.transform.localPosition = new Vector3(0f, 0f, 0f);
-		buttonCancel.transform.localPosition = new Vector3(xx, 0f, 0f);
+		buttonCancel.transform.localPosition = new Vector3(spacingX, 0f, 0f);
 		Platform.ShowFeatureView();
 		Adunion4Unity.Instance.ShowFullScreenAd("17");
 	}
@@ -91,12 +91,12 @@ public class DialogExit : Dialog, OnButtonClickListener
 
 	public void MoveToPos()
 	{
-		if (base.gameObject.active && !IsDismissing())
+		if (gameObject.active && !IsDismissing())
 		{
 			TweenPosition.Begin(title, 0.2f, new Vector3(0f, 100f, 0f));
-			TweenPosition.Begin(buttonExit, 0.2f, new Vector3(0f - xx, 0f, 0f));
+			TweenPosition.Begin(buttonExit, 0.2f, new Vector3(-spacingX, 0f, 0f));
 			TweenPosition.Begin(buttonMoreGame, 0.2f, new Vector3(0f, 0f, 0f));
-			TweenPosition.Begin(buttonCancel, 0.2f, new Vector3(xx, 0f, 0f));
+			TweenPosition.Begin(buttonCancel, 0.2f, new Vector3(spacingX, 0f, 0f));
 		}
 	}
 }

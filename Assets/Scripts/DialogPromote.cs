@@ -35,13 +35,12 @@ public class DialogPromote : Dialog, OnButtonClickListener
 			Dismiss();
 			return;
 		}
-		Texture2D mainTexture = (Texture2D)Resources.Load("image/SpecialOffer" + specialOfferIndex, typeof(Texture2D));
-		textureSpecialOffer.mainTexture = mainTexture;
+		textureSpecialOffer.mainTexture = (Texture2D)Resources.Load("image/SpecialOffer" + specialOfferIndex, typeof(Texture2D));
 	}
 
 	private void Update()
 	{
-		if (!(textCountingDown == null))
+		if (textCountingDown != null)
 		{
 			textCountingDown.text = Utils.FormatTimeWithHour(GamePreferences.Instance.GetSpecialOfferTime(specialOfferIndex));
 		}

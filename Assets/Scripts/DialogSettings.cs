@@ -22,8 +22,8 @@ public class DialogSettings : Dialog, OnButtonClickListener
 	{
 		base.Awake();
 		// Each control button needs a child named "Sprite" that marks the selected steering mode.
-		this.spriteControl0 = buttonControl0.transform.Find("Sprite");
-		this.spriteControl1 = buttonControl1.transform.Find("Sprite");
+		spriteControl0 = buttonControl0.transform.Find("Sprite");
+		spriteControl1 = buttonControl1.transform.Find("Sprite");
 		GameHelper.InitButtonClickListener(buttonMusic, 10, this);
 		GameHelper.InitButtonClickListener(buttonSound, 11, this);
 		GameHelper.InitButtonClickListener(buttonNotification, 12, this);
@@ -106,8 +106,8 @@ public class DialogSettings : Dialog, OnButtonClickListener
 		}
 		case 15:
 		{
-			int controlType2 = GamePreferences.Instance.ControlType;
-			if (controlType2 != UIConfig.ControlType1)
+			int controlType = GamePreferences.Instance.ControlType;
+			if (controlType != UIConfig.ControlType1)
 			{
 				GamePreferences.Instance.ControlType = UIConfig.ControlType1;
 				ResetButtonStatus();

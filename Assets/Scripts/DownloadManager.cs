@@ -16,7 +16,7 @@ public class DownloadManager : Singleton<DownloadManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 
 	public void Download(AssetBase asset)

@@ -7,6 +7,6 @@ public class GUITextureColor : MonoBehaviour
 
 	private void Awake()
 	{
-		base.guiTexture.color = color;
+		guiTexture.color = color;
 	}
 }

@@ -18,7 +18,7 @@ public class MoveTween : MonoBehaviour
 		interpolator = Interpolator.CREATE(Interpolator.EaseType.Linear, 0f, 1f, 0.0001f);
 		if (moveTarget == null)
 		{
-			moveTarget = base.gameObject;
+			moveTarget = gameObject;
 		}
 	}
 
@@ -36,7 +36,7 @@ public class MoveTween : MonoBehaviour
 
 	private void Update()
 	{
-		if (!(moveTarget == null) && path != null && path.Length >= 2 && !(path[0] == null) && !(path[1] == null))
+		if (moveTarget != null && path != null && path.Length >= 2 && path[0] != null && path[1] != null)
 		{
 			interpolator.Update(Time.deltaTime);
 			float progress = interpolator.Get();

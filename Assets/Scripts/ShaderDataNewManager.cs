@@ -37,7 +37,7 @@ public class ShaderDataNewManager
 
 	private StreamReader reader;
 
-	private List<ShaderParametersNew> shaderDataDict = new List<ShaderParametersNew>();
+	private List<ShaderParametersNew> shaderDataList = new List<ShaderParametersNew>();
 
 	private string setupFileText = string.Empty;
 
@@ -66,11 +66,11 @@ public class ShaderDataNewManager
 
 	public ShaderParametersNew GetShaderParameter(int index)
 	{
-		for (int i = 0; i < shaderDataDict.Count; i++)
+		for (int i = 0; i < shaderDataList.Count; i++)
 		{
-			if (shaderDataDict[i].index == index)
+			if (shaderDataList[i].index == index)
 			{
-				return shaderDataDict[i];
+				return shaderDataList[i];
 			}
 		}
 		return null;
@@ -78,9 +78,9 @@ public class ShaderDataNewManager
 
 	public bool HaveShaderParameter(int index)
 	{
-		for (int i = 0; i < shaderDataDict.Count; i++)
+		for (int i = 0; i < shaderDataList.Count; i++)
 		{
-			if (shaderDataDict[i].index == index)
+			if (shaderDataList[i].index == index)
 			{
 				return true;
 			}
@@ -90,14 +90,14 @@ public class ShaderDataNewManager
 
 	public int GetAvailableColorIndex()
 	{
-		int count = shaderDataDict.Count;
+		int count = shaderDataList.Count;
 		int candidate = count + 1;
 		while (true)
 		{
 			bool isFree = true;
 			for (int i = 0; i < count; i++)
 			{
-				if (shaderDataDict[i].index == candidate)
+				if (shaderDataList[i].index == candidate)
 				{
 					isFree = false;
 					break;
@@ -120,9 +120,9 @@ public class ShaderDataNewManager
 			return;
 		}
 		bool exists = false;
-		for (int i = 0; i < shaderDataDict.Count; i++)
+		for (int i = 0; i < shaderDataList.Count; i++)
 		{
-			if (shaderDataDict[i].index == item.index)
+			if (shaderDataList[i].index == item.index)
 			{
 				exists = true;
 				break;
@@ -130,28 +130,28 @@ public class ShaderDataNewManager
 		}
 		if (!exists)
 		{
-			shaderDataDict.Add(item);
+			shaderDataList.Add(item);
 			SaveData();
 			return;
 		}
 		Debug.Log("colorIndex=" + item.index + "is already exist!, replacing it now!");
-		for (int j = 0; j < shaderDataDict.Count; j++)
+		for (int j = 0; j < shaderDataList.Count; j++)
 		{
-			if (shaderDataDict[j].index == item.index)
+			if (shaderDataList[j].index == item.index)
 			{
-				shaderDataDict.RemoveAt(j);
+				shaderDataList.RemoveAt(j);
 				break;
 			}
 		}
-		shaderDataDict.Add(item);
+		shaderDataList.Add(item);
 		SaveData();
 	}
 
 	private void LoadData()
 	{
 		XLoadFromFile(true);
-		string[] lines = setupFileText.Split("\n"[0]);
-		shaderDataDict.Clear();
+		string[] lines = setupFileText.Split('\n');
+		shaderDataList.Clear();
 		if (lines.Length <= 1)
 		{
 			return;
@@ -169,18 +169,18 @@ public class ShaderDataNewManager
 			shaderParametersNew.reflAmount = Utils.parseFloat(lines[i * ITEM_COUNT + 7]);
 			shaderParametersNew.rimPower = Utils.parseFloat(lines[i * ITEM_COUNT + 8]);
 			shaderParametersNew.shlightingScale = Utils.parseFloat(lines[i * ITEM_COUNT + 9]);
-			shaderDataDict.Add(shaderParametersNew);
+			shaderDataList.Add(shaderParametersNew);
 		}
 	}
 
 	private void SaveData()
 	{
-		int count = shaderDataDict.Count;
+		int count = shaderDataList.Count;
 		string[] lines = new string[count * ITEM_COUNT + 1];
 		lines[0] = string.Empty + count;
-		for (int i = 0; i < shaderDataDict.Count; i++)
+		for (int i = 0; i < shaderDataList.Count; i++)
 		{
-			ShaderParametersNew shaderParametersNew = shaderDataDict[i];
+			ShaderParametersNew shaderParametersNew = shaderDataList[i];
 			lines[i * ITEM_COUNT + 1] = string.Empty + shaderParametersNew.index;
 			lines[i * ITEM_COUNT + 2] = Utils.ColorToString(shaderParametersNew.mainColor);
 			lines[i * ITEM_COUNT + 3] = Utils.ColorToString(shaderParametersNew.specColor);

@@ -100,14 +100,14 @@ public class UIGameOver : UICoroutineState {
             AdVedioCallBack.Instance.SetCallback1(VideoCallback);
             break;
         case "btGameRetry":
-            SoundManager.PlaySound((Sound.multi_button));
+            SoundManager.PlaySound(Sound.multi_button);
             // Switches state before restarting, so the running UI is active when StartGame runs.
             GoNextState(UIGameRunning.StateName);
             Platform.HideFeatureView();
             Singleton<UIStateManager>.Instance.RunFunction("StartGame", -1, null);
             break;
         case "btGameMenu":
-            SoundManager.PlaySound((Sound.multi_button));
+            SoundManager.PlaySound(Sound.multi_button);
             Singleton<UIStateManager>.Instance.RunFunction("LeaveGameScene");
             GameHelper.SCENE_NEXT = GameHelper.SCENE_GARAGE;
             GameHelper.STATE_MENU = (int)UIStatesConfig.MODE_MENU;
@@ -225,26 +225,26 @@ public class UIGameOver : UICoroutineState {
         }
         int carCount = playerCarList.Length;
         // Slot i is filled with the car whose currentRank is i+1. If no car holds a rank,
-        // _playerCar stays null and the next lines throw.
+        // playerCar stays null and the next lines throw.
         for (int i = 0; i < carCount; i++) {
-            XCarController _playerCar = null;
+            XCarController playerCar = null;
             for (int j =0;j<carCount;j++)
             {
                 if (playerCarList[j].currentRank==i+1)
                 {
-                    _playerCar = playerCarList[j];
+                    playerCar = playerCarList[j];
                     break;
                 }
             }
-            Transform _trans = playerRanks[i].transform;
-            float timeGameTime = _playerCar.timeGameTime;
-            UILabel name = _trans.FindChild("name").GetComponent<UILabel>();
-            UILabel time = _trans.FindChild("time").GetComponent<UILabel>();
-            UILabel Number = _trans.FindChild("no").GetComponent<UILabel>();
-            UISprite background = _trans.FindChild("bg").GetComponent<UISprite>();
-            background.spriteName = (_playerCar.playerId == 0) ? "BG_BlueGradient" : "BG_OrangeGradient";
-            Number.text = string.Empty + (i + 1);
-            name.text = _playerCar.playerName;
+            Transform row = playerRanks[i].transform;
+            float timeGameTime = playerCar.timeGameTime;
+            UILabel name = row.FindChild("name").GetComponent<UILabel>();
+            UILabel time = row.FindChild("time").GetComponent<UILabel>();
+            UILabel number = row.FindChild("no").GetComponent<UILabel>();
+            UISprite background = row.FindChild("bg").GetComponent<UISprite>();
+            background.spriteName = (playerCar.playerId == 0) ? "BG_BlueGradient" : "BG_OrangeGradient";
+            number.text = string.Empty + (i + 1);
+            name.text = playerCar.playerName;
             // Time as minutes format plus three-digit milliseconds. For example, 83.4567 s gives
             // 83 formatted, then 83456 % 1000 = 456.
             time.text = Utils.FormatTimeWithMinute((int)timeGameTime) + "." + string.Format("{0:d3}", (int)(timeGameTime * 1000) % 1000);
@@ -271,10 +271,10 @@ public class UIGameOver : UICoroutineState {
                 delayBase = i * 0.05f;
                 TweenAlpha tweenAlpha = TweenAlpha.Begin(playerRanks[i], delayTime, 1.0f);
                 tweenAlpha.delay = delayBase;
-                Vector3 from = new Vector3(-372f, (float)(-200 - i * 50), 0);
+                Vector3 from = new Vector3(-372f, -200 - i * 50, 0);
                 // Final row position drops 36 units per rank from y = 125. The non-animated path
                 // must use the same formula.
-                Vector3 to = new Vector3(-372f, (float)(125 - 36 * i), 0);
+                Vector3 to = new Vector3(-372f, 125 - 36 * i, 0);
                 playerRanks[i].transform.localPosition = from;
                 TweenPosition tweenPosition = TweenPosition.Begin(playerRanks[i], delayTime, to);
                 tweenPosition.delay = delayBase;
@@ -342,7 +342,7 @@ public class UIGameOver : UICoroutineState {
         } else {
             for (int i = 0; i < carCount; i++) {
                 GameHelper.SetActive(playerRanks[i], true);
-                playerRanks[i].transform.localPosition = new Vector3(-372f, (float)(125 - 36 * i), 0);
+                playerRanks[i].transform.localPosition = new Vector3(-372f, 125 - 36 * i, 0);
             }
             GameHelper.SetActive(buttonRetry, true);
             if (ItemManager.isGameWin) {
@@ -467,7 +467,7 @@ public class UIGameOver : UICoroutineState {
         // clamped to the total. For example, a gap of 100 becomes 80, then 64, and so on.
         if (isCounting && rewardCoin != ItemManager.totalRewardCoin) {
             if (rewardCoin < ItemManager.totalRewardCoin) {
-                int lack = (int)(ItemManager.totalRewardCoin - rewardCoin);
+                int lack = ItemManager.totalRewardCoin - rewardCoin;
                 if (lack > 40) {
                     rewardCoin += lack / 5;
                 }else {

@@ -65,7 +65,7 @@ public class UIMainMenuState : UICoroutineState
 		// Only acts when the button's current state disagrees with the request, so Update can call
 		// this every frame without restarting the tween; force skips that check.
 		if (force || touchable == (buttonFreeVideo.state == UIButtonColor.State.Disabled)) {
-			if (touchable == true) {
+			if (touchable) {
 				buttonFreeVideo.isEnabled = true;
 				GameHelper.ChangeButtonSpriteName (buttonFreeVideo.gameObject, "BT_VideoFree");
 				buttonFreeVideo.transform.localScale = Vector3.one;

@@ -79,11 +79,11 @@ public class UIModeCareerState : UICoroutineState
         if (containerAnimation == null)
         {
             // 动画相关
-            container = base.transform.Find("Container");
+            container = transform.Find("Container");
             containerAnimation = container.GetComponent<Animation>();
         }
 
-        NGUITools.SetActive(base.gameObject, true);
+        NGUITools.SetActive(gameObject, true);
 
         seasonCount = DataLoader.mapSeasons.Length;
         // An index of -1 or out of range falls back to season 0 in ShowSeason, so the first visit
@@ -107,7 +107,7 @@ public class UIModeCareerState : UICoroutineState
 
     public override void Exit(UIState nextState, bool isBack, params object[] objects)
     {
-        NGUITools.SetActive(base.gameObject, false);
+        NGUITools.SetActive(gameObject, false);
 
         Platform.HideFeatureView();
 
@@ -262,9 +262,9 @@ public class UIModeCareerState : UICoroutineState
         if (showAnimation && missionPanelOld != null)
         {
             const float TIME = 0.2f;
-            const int INTERVEL = 800;
+            const int INTERVAL = 800;
             Vector3 vMid = missionPanelOld.localPosition;
-            Vector3 v = new Vector3(isLeft ? -INTERVEL : INTERVEL, 0, 0);
+            Vector3 v = new Vector3(isLeft ? -INTERVAL : INTERVAL, 0, 0);
             TweenPosition.Begin(missionPanelOld.gameObject, TIME, vMid, vMid + v);
             TweenPosition.Begin(missionPanel.gameObject, TIME, vMid - v, vMid);
             Invoke("DestroyOld", TIME + 0.01f);
@@ -302,8 +302,8 @@ public class UIModeCareerState : UICoroutineState
 
         // The previous and next buttons are hidden at the first and last season, so ShowSeason is
         // never called out of range from these buttons.
-        GameHelper.SetActive(btSeasonPre, !(seasonIndex == 0));
-        GameHelper.SetActive(btSeasonNext, !(seasonIndex == seasonCount - 1));
+        GameHelper.SetActive(btSeasonPre, seasonIndex != 0);
+        GameHelper.SetActive(btSeasonNext, seasonIndex != seasonCount - 1);
 
         RefreshLevelItem();
     }
@@ -633,11 +633,11 @@ public class UIShopState : UICoroutineState
     {
         if (containerAnimation == null)
         {
-            Transform container = base.transform.Find("Container");
+            Transform container = transform.Find("Container");
             containerAnimation = container.GetComponent<Animation>();
         }
 
-        NGUITools.SetActive(base.gameObject, true);
+        NGUITools.SetActive(gameObject, true);
 
         Init();
 
@@ -654,7 +654,7 @@ public class UIShopState : UICoroutineState
 
     public override void Exit(UIState nextState, bool isBack, params object[] objects)
     {
-        NGUITools.SetActive(base.gameObject, false);
+        NGUITools.SetActive(gameObject, false);
 
         Singleton<UIEventManager>.Instance.UnRegisterListener(OnButtonClick);
     }

@@ -43,6 +43,6 @@ public class UITopButton : MonoBehaviour
     {
         // Handlers match on the GameObject name, so renaming a button changes which action it
         // triggers.
-        Singleton<UIEventManager>.Instance.HandleEvent(this.gameObject.name, buttonId);
+        Singleton<UIEventManager>.Instance.HandleEvent(gameObject.name, buttonId);
     }
 }

@@ -20,13 +20,13 @@ public class XTextureButton : MonoBehaviour
 		{
 			for (int i = 0; i < children.Length; i++)
 			{
-				children[i].color = ((!isPressed) ? Color.grey : Color.white);
+				children[i].color = (isPressed ? Color.white : Color.grey);
 			}
 		}
 		if (xSprite != null)
 		{
-			xSprite.color = ((!isPressed) ? Color.grey : Color.white);
+			xSprite.color = (isPressed ? Color.white : Color.grey);
 		}
-		base.transform.localScale = ((!isPressed) ? Vector3.one : (Vector3.one * 1.1f));
+		transform.localScale = (isPressed ? Vector3.one * 1.1f : Vector3.one);
 	}
 }
