@@ -2,8 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4 through the garage screens: car shop (job 5), upgrade (job 6), career (job 3) and the
-/// top bar's balances (job 2).
+/// The garage screens: car shop, upgrade, career and the top bar's balances.
 /// </summary>
 public class GarageTests
 {
@@ -27,7 +26,7 @@ public class GarageTests
 		return Host.Find(path).GetComponent<UISprite>().spriteName;
 	}
 
-	// Job 5: each car's name, rank, price and stat bars, unupgraded and with every part at level 5.
+	// Each car's name, rank, price and stat bars, unupgraded and with every part at level 5.
 	[Theory]
 	[InlineData(0)]
 	[InlineData(5)]
@@ -71,7 +70,7 @@ public class GarageTests
 		Assert.Equal(DataLoader.cars[0].carName, TestGame.Text("UICarShop/Container/carName"));
 	}
 
-	// Job 5: too little money opens the shop on the car's currency and charges nothing; enough
+	// Too little money opens the shop on the car's currency and charges nothing; enough
 	// charges it, owns and equips the car; EQUIP turns to RACING, and RACING goes racing.
 	[Fact]
 	public void BuyAndEquipCar()
@@ -109,7 +108,7 @@ public class GarageTests
 		Assert.Equal(UIModeCareerState.StateName, TestGame.State());
 	}
 
-	// Job 6: start (charged), countdown with a falling speed-up price, speed-up with gold, the gold
+	// Start (charged), countdown with a falling speed-up price, speed-up with gold, the gold
 	// shop when gold is short, expiry while the screen is closed, LEVEL MAX at 5 (on screen too).
 	[Fact]
 	public void UpgradeParts()
@@ -193,7 +192,7 @@ public class GarageTests
 		Assert.True(TestGame.Shown("btColor1"));
 	}
 
-	// Job 3: levels by saved progress, a locked season's price (2 gold a missing star), buying it
+	// Levels by saved progress, a locked season's price (2 gold a missing star), buying it
 	// (or the gold shop when short), a playable level starts the race.
 	[Fact]
 	public void CareerSeasonsAndLevels()
@@ -241,7 +240,7 @@ public class GarageTests
 		Assert.Equal("Scene1_2", Application.loadedLevelName);
 	}
 
-	// Job 2: the top bar counts to each new balance, and a reloaded garage's bar still follows.
+	// The top bar counts to each new balance, and a reloaded garage's bar still follows.
 	[Fact]
 	public void TopBarFollowsSaveMoney()
 	{

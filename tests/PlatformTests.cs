@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 5: Platform's bonus, packs, videos and dialogs through the SDK stand-in (jobs 4, 7, 11).
+// Platform's bonus, packs, videos and dialogs through the SDK stand-in.
 public class PlatformTests
 {
 	static int Money(int type)
@@ -48,7 +48,7 @@ public class PlatformTests
 		Adunion4Unity.Instance.answerPaid = true;
 		TestGame.Click("btShopCoin5");
 		Assert.Equal(coin + 100000, Money(MONEY_TYPE.TYPE_COIN));
-		// A second paid answer finds no callback (job 11).
+		// A second paid answer finds no callback.
 		Host.SendMessageLater("AdPayCallback", "handleResult", "1,9,coin1");
 		Host.Step();
 		Assert.Equal(coin + 100000, Money(MONEY_TYPE.TYPE_COIN));
@@ -80,7 +80,7 @@ public class PlatformTests
 		TestGame.Click("part1/buttonSpeedup");
 		Assert.True(car.GetUpgradeTime(1) > 0);
 		Assert.False(TestGame.Shown("UICarUpgrade/Container/btFreeGold"));
-		// A second video answer finds no callback (job 11).
+		// A second video answer finds no callback.
 		Host.SendMessageLater("AdVedioCallBack", "handleResult", "1");
 		Host.Run(0.5f);
 		Assert.True(car.GetUpgradeTime(1) > 0);
