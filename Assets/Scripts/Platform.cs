@@ -42,7 +42,7 @@ public class Platform
 
 	/// <summary>
 	/// Plays a rewarded video; once watched it is counted for today and gives the feature's
-	/// reward: 1 finishes a running upgrade, RewardTripletOrMore pays the race rewards once more,
+	/// reward: UpgradeFinish finishes a running upgrade, RewardTripletOrMore pays the race rewards once more,
 	/// GetGold adds gold; the others are plain adverts.
 	/// </summary>
 	public static void ShowUnityAds(int feature)
@@ -50,7 +50,7 @@ public class Platform
 		AdVedioCallBack.Instance.SetCallback(delegate
 		{
 			GamePreferences.Instance.AddFreeVideoTimesToday(feature);
-			if (feature == 1)
+			if (feature == UnityAdsFeature.UpgradeFinish)
 			{
 				UICarUpgradeState.unityAdsClicked = true;
 			}
@@ -59,7 +59,7 @@ public class Platform
 				GamePreferences.Instance.SaveMoney(MONEY_TYPE.TYPE_COIN, ItemManager.totalRewardCoin);
 				GamePreferences.Instance.SaveMoney(MONEY_TYPE.TYPE_GOLD, ItemManager.totalRewardGold);
 			}
-			else if (feature == (int)AdsConfig.AdSpace.GetGold)
+			else if (feature == UnityAdsFeature.GetGold)
 			{
 				GamePreferences.Instance.SaveMoney(MONEY_TYPE.TYPE_GOLD, Var.VIDEO_GOLD);
 			}

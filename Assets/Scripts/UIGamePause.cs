@@ -86,7 +86,7 @@ public class UIGamePause : UICoroutineState {
 	}
 	#endregion
 	
-	#region functoin
+	#region function
 	
 	void ShowTaskInfo() {
 		DataLevel level = ItemManager.Instance.dataLevel;

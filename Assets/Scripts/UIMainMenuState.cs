@@ -17,7 +17,6 @@ public class UIMainMenuState : UICoroutineState
 	public GameObject moreGameNotice;
 	public UIButton buttonFreeVideo;
 	#endregion
-	int tempInt;
 	#endregion
 	
 	#region override function 
@@ -30,11 +29,11 @@ public class UIMainMenuState : UICoroutineState
 			return;
 		}
 		// 判断特价车的时间
-		tempInt = GamePreferences.Instance.GetSpecialOfferIndex();
+		int index = GamePreferences.Instance.GetSpecialOfferIndex();
 		// Sprite swap and analytics event fire only when the offer index changes, not every frame.
-		if (tempInt != specialOfferIndex) {
-			specialOfferIndex = tempInt;
-			if (tempInt == -1) {
+		if (index != specialOfferIndex) {
+			specialOfferIndex = index;
+			if (index == -1) {
 				GameHelper.SetActive(textTimeCountingDown, false);
 				return;
 			}

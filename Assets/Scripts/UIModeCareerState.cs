@@ -339,19 +339,19 @@ public class UIModeCareerState : UICoroutineState
             missionDetailList.Clear();
             bool forceDownload = false;
             int flagLevelUnlock = 0;
-            DataLevel mDataLevel;
+            DataLevel dataLevel;
             // The flag is 0 for a finished level, 1 for the next playable level (the first level,
             // or one whose predecessor is finished), and 2 for a locked level.
             for (int i = 0; i < mDataSeason.count; i++)
             {
-                mDataLevel = mDataSeason.levels[i];
+                dataLevel = mDataSeason.levels[i];
                 forceDownload = false;
-                if (mDataLevel.finished)
+                if (dataLevel.finished)
                 {
                     flagLevelUnlock = 0;
 
                 }
-                else if (i == 0 && !mDataLevel.finished)
+                else if (i == 0 && !dataLevel.finished)
                 {
                     flagLevelUnlock = 1;
 
@@ -384,7 +384,7 @@ public class UIModeCareerState : UICoroutineState
                 }
 
                 GameObject itemGB = AllocLevelItem();
-                AddLevelItem(itemGB, mDataLevel, "ui_mission_" + i, flagLevelUnlock, i, forceDownload);
+                AddLevelItem(itemGB, dataLevel, "ui_mission_" + i, flagLevelUnlock, i, forceDownload);
                 missionDetailList.Add(itemGB);
             }
             missionPanelGrid.repositionNow = true;

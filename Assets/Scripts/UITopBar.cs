@@ -118,8 +118,7 @@ public class UITopBar : MonoBehaviour
     {
         // 80 units up is the hidden position. ignoreTimeScale keeps the tween running while the
         // game is paused.
-        TweenPosition tween1 = TweenPosition.Begin(gameObject, 0.25f, isIn ? new Vector3(0, 0, 0) : new Vector3(0, 80, 0));
-        tween1.ignoreTimeScale = true;
+        TweenPosition.Begin(gameObject, 0.25f, isIn ? Vector3.zero : new Vector3(0, 80, 0)).ignoreTimeScale = true;
     }
 
     public void OnButtonClick(string buttonName, int buttonId)
