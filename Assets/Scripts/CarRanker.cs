@@ -6,9 +6,9 @@ public class CarRanker : MonoBehaviour
 
 	public Camera uiCamera3D;
 
-	private Vector3 tempVector3;
+	private Vector3 screenPosition;
 
-	private float tempFloat;
+	private float scale;
 
 	public void SetCarListCount(int count)
 	{
@@ -41,17 +41,17 @@ public class CarRanker : MonoBehaviour
 				GameHelper.SetActive(carRank[i], false);
 				continue;
 			}
-			tempVector3 = Camera.main.WorldToScreenPoint(xCarController.GetCarRankPos());
-			if (tempVector3.z < 0f)
+			screenPosition = Camera.main.WorldToScreenPoint(xCarController.GetCarRankPos());
+			if (screenPosition.z < 0f)
 			{
 				GameHelper.SetActive(carRank[i], false);
 				continue;
 			}
 			GameHelper.SetActive(carRank[i], true);
-			carRank[i].transform.position = uiCamera3D.ScreenToWorldPoint(new Vector3(tempVector3.x, tempVector3.y, 0f));
-			tempFloat = Vector3.Distance(position, xCarController.transform.position);
-			tempFloat = Utils.ClampScale(tempFloat, 0f, 80f, 1f, 0.2f);
-			carRank[i].transform.localScale = new Vector3(tempFloat, tempFloat, tempFloat);
+			carRank[i].transform.position = uiCamera3D.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 0f));
+			scale = Vector3.Distance(position, xCarController.transform.position);
+			scale = Utils.ClampScale(scale, 0f, 80f, 1f, 0.2f);
+			carRank[i].transform.localScale = new Vector3(scale, scale, scale);
 		}
 	}
 }
